@@ -1,0 +1,6 @@
+namespace AudienceNetwork {
+  internal enum NativeAdType {
+    NativeAd,
+    NativeBannerAd
+  }
+}

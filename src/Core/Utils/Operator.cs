@@ -1,0 +1,9 @@
+namespace Core.Utils
+{
+    public enum Operator
+    {
+        EQUAL,
+        GREATER,
+        LESSTHAN,
+    }
+}

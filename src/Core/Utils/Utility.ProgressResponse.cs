@@ -1,0 +1,8 @@
+namespace Core.Utils
+{
+    public struct ProgressResponse
+    {
+        public float   progress;
+        public bool    isDone;
+    }
+}

@@ -1,0 +1,3 @@
+namespace HTTP {
+  public delegate void ContentsChangedDelegate();
+}

@@ -1,0 +1,7 @@
+namespace HTTP {
+  public enum RequestState {
+    Waiting,
+    Reading,
+    Done
+  }
+}

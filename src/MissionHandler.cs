@@ -1,0 +1,133 @@
+using Server.Objects;
+using Evrario.Events;
+using UnityEngine;
+using Core.Utils;
+
+/// <summary>
+/// Swaps the mission widget when a swap is requested or when the completion animation ends.
+/// </summary>
+public class MissionHandler : BaseBehaviour
+{
+    MissionWidget           m_widget;
+
+    [SerializeField]
+    private bool            m_waitForOutro;
+
+    [SerializeField]
+    private Transform       m_overrideParentTransform;
+
+    #region Unity methods
+
+    protected override void Awake()
+    {
+        base.Awake();
+        // Subscribed for the object's whole lifetime and removed in OnDestroy.
+        MissionEvents.MissionCompleteAnimationDone += HandleCurrentMissionCompletedAnimationFinished;
+        MissionEvents.RequestedSwapMission += HandleSwapMissions;
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        MissionEvents.MissionCompleteAnimationDone -= HandleCurrentMissionCompletedAnimationFinished;
+        MissionEvents.RequestedSwapMission -= HandleSwapMissions;
+    }
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+    }
+
+    protected override void OnDisable()
+    {
+        // The widget is destroyed on disable and the reference cleared.
+        if (m_widget != null)
+        {
+            Destroy(m_widget.gameObject);
+            m_widget = null;
+        }
+    }
+
+    #endregion // Unity methods
+
+    #region Members
+
+    void QuestSystemInitialized()
+    {
+       Init();
+    }
+
+    private void Init()
+    {
+        GetCurrentQuest();
+    }
+
+    private void GetCurrentQuest()
+    {
+    }
+
+    #region missions
+
+    public void HandleSwapMissions()
+    {
+        // The analytic goes out before the swap starts.
+        SendSwapMissionAnalytic();
+        SwapMission();
+    }
+
+    public void HandleCurrentMissionCompletedAnimationFinished()
+    {
+        SwapMission();
+    }
+
+    bool ShouldQuestsBeRandom()
+    {
+        LanneVik.GameSettings gameSettings = Evrario.GameSettingsManager.Instance.GetGameSettings();
+
+        // False when the settings or their quest settings are missing.
+        return (gameSettings != null && gameSettings.questSettings != null && gameSettings.questSettings.shouldQuestsBeRandom);
+    }
+
+    int GetCurrentMissionIndex()
+    {
+        // Saved index defaults to 0.
+        int currentQuestIndex = SaveDataManager.GetInt("current_quest_index", 0);
+        return currentQuestIndex;
+    }
+
+    int IncreaseCurrentMissionIndex()
+    {
+        int currentQuestIndex = GetCurrentMissionIndex();
+
+        return currentQuestIndex;
+    }
+
+    private void SwapMission()
+    {
+        // With m_waitForOutro the parent is resolved only after the outro ends; the widget
+        // destroys itself right after that callback. Without an override the handler's own
+        // transform is the parent.
+        if (m_waitForOutro)
+        {
+            m_widget.DoOutroAnimation(()=>
+            {
+                Transform parent = m_overrideParentTransform == null ? transform : m_overrideParentTransform;
+            });
+        }
+        else
+        {
+            m_widget.DoOutroAnimation();
+            Transform parent = m_overrideParentTransform == null ? transform : m_overrideParentTransform;
+        }
+    }
+
+    private void SendSwapMissionAnalytic()
+    {
+
+    }
+
+    #endregion // missions
+
+    #endregion // Members
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using Core.Utils;
+
+public class Ring : BaseBehaviour {
+
+	float m_spinTime;
+
+	protected override void Update() {
+		base.Update();
+		// Rotation is derived from the shared timer, not accumulated per frame, so every ring
+		// stays in phase and freezes together when the timer's slow-mo is zero. A spin time of 2
+		// gives one full turn every 2 timer seconds; a negative value spins the other way.
+		float t = RingTimer.Instance.GetTime () / m_spinTime;
+		transform.rotation = Quaternion.AngleAxis (360f * t, Vector3.up);
+	}
+
+	public void SetSpinTime(float spinTime) {
+		m_spinTime = spinTime;
+	}
+}

@@ -1,0 +1,36 @@
+using Core.Utils;
+using Evrario;
+using UnityEngine;
+
+namespace UI.Popups
+{
+    /// <summary>
+    /// Popup shown when the player must update, loaded from the prefab path below.
+    /// </summary>
+    public class PopupForceUpgrade : PopupBase
+    {
+        public const string PREFAB_NAME = "Prefabs/Popups/ForceUpgradePopup";
+
+        public PopupForceUpgrade()
+        { }
+
+        protected override void Awake()
+        {
+            base.Awake();
+        }
+
+        /// <summary>
+        /// User has pressed upgrade
+        /// </summary>
+        public void OnUpgradePressed()
+        {
+        }
+
+        /// <summary>
+        /// Not allowed to close the popup
+        /// </summary>
+        protected override void Close()
+        {
+        }
+    }
+}
