@@ -17,9 +17,3 @@ public struct CrossPromo
     #endregion
 }
 
-public enum AudioClipName
-{
-    ballSmashClip,
-    ringSmashClip,
-    levelCompleteClip
-}

@@ -120,7 +120,7 @@ public class HoopSmashBootstrap : Bootstrap
         }
 
 
-        MonoSingleton<AudioManager>.Instance.Play(AudioClips.BGM, 1, playOnAudioPlayer: true);
+        MonoSingleton<AudioManager>.Instance.Play(AudioClips.BGM, 1);
         
 
         CrossPromotionInterstitialPopup.TryShowBootPromotionInterstitial();

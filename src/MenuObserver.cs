@@ -96,7 +96,7 @@ public class MenuObserver
 
         // The counter restarts on a new version, so the first session after an update fires value
         // 1.
-        if (FenvaDex.Instance.IsNewVersion)
+        if (MonoSingleton<Core.UseStatsManager>.Instance.IsNewVersion)
         {
             sessionsSinceUpdate = 0;
         }

@@ -1,5 +1,4 @@
 using Core.Scriptable;
-using Server.Objects;
 using UnityEngine;
 
 /// <summary>

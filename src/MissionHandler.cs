@@ -1,4 +1,3 @@
-using Server.Objects;
 using Evrario.Events;
 using UnityEngine;
 using Core.Utils;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Core.Utils;
+using UI;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using System;

@@ -46,7 +46,7 @@ public class ScrollViewHelpers : MonoBehaviour
 		}
 	}
 
-	public void ScrollToSiblingIndex(int index, int totalCells, float scrollCenterOffset)
+	public void ScrollToSiblingIndex(int index, int totalCells, float scrollCenterOffset = 0f)
 	{
 		// Maps index to a 0..1 fraction, e.g. index 3 of 12 gives 0.25, before the offset and
 		// clamp. totalCells of zero yields NaN or infinity.
@@ -65,13 +65,13 @@ public class ScrollViewHelpers : MonoBehaviour
 		m_scrollingToPos = false;
 	}
 
-	public void Config(Action scrollingCallback, float borderSize)
+	public void Config(Action scrollingCallback, float borderSize = 0f)
 	{
 		m_borderSize = borderSize;
 		m_scrollViewScrolledCallback = scrollingCallback;
 	}
 
-	public void SnapToSiblingIndex(int index, int totalCells, float scrollCenterOffset)
+	public void SnapToSiblingIndex(int index, int totalCells, float scrollCenterOffset = 0f)
 	{
 		float num = (float)index / (float)totalCells;
 		num += scrollCenterOffset;

@@ -75,7 +75,7 @@ public class dradenoDebugPage : MonoBehaviour
         m_debugText.Add(new DradeNoDebugMenu.DebugTextConfig("Version:1.1.1.763", Color.black, 14, TextAnchor.MiddleCenter));
         // The PlayerHandler singleton must exist when the page is configured.
         m_debugText.Add(new DradeNoDebugMenu.DebugTextConfig("PlayerID: " + Core.Utils.MonoSingleton<PlayerHandler>.Instance.GetPlayerID(), Color.black, 14, TextAnchor.MiddleCenter));
-        m_debugText.Add(new DradeNoDebugMenu.DebugTextConfig("Editor Version: " + Core.Utils.Application.GetApplicationVersion(), Color.black, 14, TextAnchor.MiddleCenter));
+        m_debugText.Add(new DradeNoDebugMenu.DebugTextConfig("Editor Version: " + Application.version, Color.black, 14, TextAnchor.MiddleCenter));
     }
 
     private void Update()

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Core.Utils;
 using Evrario;
+using LanneVik;
 using Core.Localisation;
 using System;
 using UI.Popups;

@@ -37,8 +37,7 @@ namespace Core.Utils {
 
 		//This is the function that sends the popup message and tells the controller not to freeze the controller
 		public static void LogPendingPopup () {
-			// The flag is set here but nothing shown here clears it, so IsTherePopupActive keeps
-			// returning true until other code resets it.
+			// ShowPopup clears the flag once the popup is open.
 			s_popupPending = true;//This just prevents the button lock releasing until the popup is open
 		}
 
@@ -52,13 +51,31 @@ namespace Core.Utils {
 		}
 
 		/// <summary>
+		/// 	Makes the popup from its prefab under the screen canvas, counts it as active and plays its intro.
+		/// </summary>
+		public static T ShowPopup<T> (string path) where T : PopupBase {
+			GameObject prefab = Resources.Load<GameObject>(path);
+			T popup = Instantiate(prefab, MonoSingleton<ScreenManager>.Instance.GetCanvas().transform).GetComponent<T>();
+
+			s_popupsActive++;
+			s_popupPending = false;
+			GeneralEvents.SystemBackPressed += popup.OnBackPressed;
+
+			UIAnimator animC = popup.GetComponent<UIAnimator>();
+			if (animC != null) {
+				animC.PlayAnimation(ANIM_INTRO);
+			}
+
+			return popup;
+		}
+
+		/// <summary>
 		/// Message sent by the children to their parent to request the close of the window.
 		/// </summary>
 		protected virtual void Close ()
 		{
 			// Decremented before the outro plays, so IsTherePopupActive and NumPopupsActive stop
-			// counting this popup while its exit animation is still running. Nothing shown here
-			// increments the counter.
+			// counting this popup while its exit animation is still running.
 			s_popupsActive--;
 			UIAnimator animC = GetComponent<UIAnimator>();
 			// There's a reason why this is here and not in OnClose

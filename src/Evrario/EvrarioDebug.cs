@@ -1,0 +1,10 @@
+namespace Evrario
+{
+    public static class EvrarioDebug
+    {
+        public enum Flags
+        {
+            PRODUCTS
+        }
+    }
+}

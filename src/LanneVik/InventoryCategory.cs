@@ -1,0 +1,10 @@
+using System;
+using Evrario;
+
+namespace LanneVik
+{
+    [Serializable]
+    public class InventoryCategory : ServerObjectDocument
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Core.Utils;
+
+/// <summary>
+/// Tells the share-moment popup when the player stops dragging its scroll view.
+/// </summary>
+public class ShareMomentScrollView : BaseBehaviour
+{
+    private Action m_endDragCallback;
+
+    public void Init(Action endDragCallback)
+    {
+        m_endDragCallback = endDragCallback;
+    }
+}

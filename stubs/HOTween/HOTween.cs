@@ -1,0 +1,4 @@
+// Stand-in for HOTween (Holoville.HOTween): imported by src, nothing used from it.
+namespace Holoville.HOTween
+{
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine (UnityEngine.RectTransform): UI layout values as plain state, no layout pass.
+namespace UnityEngine
+{
+    public sealed class RectTransform : Transform
+    {
+        public Vector2 anchoredPosition;
+        public Vector2 sizeDelta = new Vector2(100f, 100f);
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
+
+        public Rect rect
+        {
+            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh engine world and data folder per test; the game boots as the player loads its first scene.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "hoopsmash-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("HOOPSMASH_DATA", m_dataPath);
+        EngineHost.Reset();
+    }
+
+    /// <summary>
+    /// Ends the running game (as quitting does) and loads the first scene again on the same save data.
+    /// </summary>
+    protected void Boot()
+    {
+        EngineHost.Reset();
+        EngineHost.LoadScene("Main");
+        EngineHost.Frame();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(m_dataPath))
+        {
+            Directory.Delete(m_dataPath, true);
+        }
+    }
+}
