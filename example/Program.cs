@@ -101,11 +101,19 @@ public static class Program
         {
             Describe(root.transform, text);
         }
-        foreach (string url in EngineHost.OpenedUrls)
-        {
-            text.Append("opened URL: ").Append(url).Append('\n');
-        }
+        Record(text, "opened URL", EngineHost.OpenedUrls);
+        Record(text, "toast", AndroidNativeFunctions.Toasts);
+        Record(text, "share", AndroidNativeShare.Shares);
+        Record(text, "notification", Assets.SimpleAndroidNotifications.NotificationManager.Notifications);
         return text.ToString();
+    }
+
+    private static void Record(StringBuilder text, string kind, List<string> records)
+    {
+        foreach (string record in records)
+        {
+            text.Append(kind).Append(": ").Append(record).Append('\n');
+        }
     }
 
     private static void Describe(Transform transform, StringBuilder text)
