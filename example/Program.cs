@@ -13,6 +13,10 @@ public static class Program
 
     public static void Main(string[] args)
     {
+        // The backend stand-in runs beside the game, on the port of the game's server setting.
+        EvrarioServer.Backend backend = new EvrarioServer.Backend();
+        backend.Start(new Uri(Resources.Load<Evrario.ServerSettings>("Settings/Server").url).Port);
+
         EngineHost.LoadScene("Main");
         EngineHost.Frame(FRAME);
         Console.WriteLine(DescribeScreen());
@@ -29,6 +33,7 @@ public static class Program
             switch (words[0])
             {
                 case "quit":
+                    backend.Stop();
                     return;
                 case "tap":
                     Tap(argument);

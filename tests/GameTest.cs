@@ -28,7 +28,21 @@ public abstract class GameTest : IDisposable
         EngineHost.Frame();
     }
 
-    public void Dispose()
+    /// <summary>
+    /// Runs frames until the condition holds; the backend answers on other threads, so this waits up to ten seconds.
+    /// </summary>
+    protected static void RunUntil(Func<bool> condition)
+    {
+        DateTime end = DateTime.Now.AddSeconds(10);
+        while (!condition() && DateTime.Now < end)
+        {
+            EngineHost.Frame();
+            System.Threading.Thread.Sleep(2);
+        }
+        Assert.True(condition());
+    }
+
+    public virtual void Dispose()
     {
         EngineHost.Reset();
         if (Directory.Exists(m_dataPath))

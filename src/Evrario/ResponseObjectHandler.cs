@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Evrario
@@ -8,9 +9,26 @@ namespace Evrario
     /// </summary>
     public class ResponseObjectHandler
     {
+        private const string TYPE_KEY = "type";
+        private const string ID_KEY = "id";
+
         private List<string> m_order = new List<string>();
         private Dictionary<string, ServerObjectBase> m_hits = new Dictionary<string, ServerObjectBase>();
-        private Dictionary<string, ServerObjectBase> m_helperObjects = new Dictionary<string, ServerObjectBase>();
+        private List<KeyValuePair<string, ServerObjectBase>> m_helperObjects = new List<KeyValuePair<string, ServerObjectBase>>();
+
+        /// <summary>
+        /// Builds the objects from a decoded answer ({"hits": [...], "helpers": [...]}); documents
+        /// of a type never registered are left out.
+        /// </summary>
+        public ResponseObjectHandler(Hashtable response)
+        {
+            foreach (KeyValuePair<string, ServerObjectBase> hit in CreateObjects(response["hits"] as ArrayList))
+            {
+                m_order.Add(hit.Key);
+                m_hits[hit.Key] = hit.Value;
+            }
+            m_helperObjects = CreateObjects(response["helpers"] as ArrayList);
+        }
 
         public int GetNumHits()
         {
@@ -36,9 +54,15 @@ namespace Evrario
 
         public T GetHelperObject<T>(string key) where T : ServerObjectBase
         {
-            ServerObjectBase helperObject;
-            m_helperObjects.TryGetValue(key, out helperObject);
-            return helperObject as T;
+            foreach (KeyValuePair<string, ServerObjectBase> helperObject in m_helperObjects)
+            {
+                T typedObject = helperObject.Value as T;
+                if (helperObject.Key == key && typedObject != null)
+                {
+                    return typedObject;
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -53,15 +77,34 @@ namespace Evrario
         public List<T> GetHelperObjects<T>() where T : ServerObjectBase
         {
             List<T> helperObjects = new List<T>();
-            foreach (ServerObjectBase helperObject in m_helperObjects.Values)
+            foreach (KeyValuePair<string, ServerObjectBase> helperObject in m_helperObjects)
             {
-                T typedObject = helperObject as T;
+                T typedObject = helperObject.Value as T;
                 if (typedObject != null)
                 {
                     helperObjects.Add(typedObject);
                 }
             }
             return helperObjects;
+        }
+
+        private static List<KeyValuePair<string, ServerObjectBase>> CreateObjects(ArrayList documents)
+        {
+            List<KeyValuePair<string, ServerObjectBase>> objects = new List<KeyValuePair<string, ServerObjectBase>>();
+            if (documents == null)
+            {
+                return objects;
+            }
+
+            foreach (Hashtable document in documents)
+            {
+                ServerObjectBase serverObject = ServerObjectFactory.Create((string)document[TYPE_KEY], document);
+                if (serverObject != null)
+                {
+                    objects.Add(new KeyValuePair<string, ServerObjectBase>(document[ID_KEY].ToString(), serverObject));
+                }
+            }
+            return objects;
         }
     }
 }

@@ -24,6 +24,7 @@ namespace UI.Popups
         /// </summary>
         public void OnUpgradePressed()
         {
+            UnityEngine.Application.OpenURL("market://details?id=" + EmbededCoreConfig.ANDROID_PACKAGE_NAME);
         }
 
         /// <summary>

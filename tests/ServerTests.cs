@@ -1,0 +1,107 @@
+using System.Collections;
+using System.Linq;
+using Core.Utils;
+using Evrario;
+using EvrarioRequests;
+using HoopSmashRequest;
+using HoopSmashServerObject;
+using UI.Popups;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ServerTests : GameTest
+{
+    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
+
+    public ServerTests()
+    {
+        m_backend.Start();
+    }
+
+    private void BootAgainstBackend(string url = null)
+    {
+        EngineHost.Reset();
+        Resources.Load<ServerSettings>("Settings/Server").url = url ?? m_backend.Url;
+        EngineHost.LoadScene("Main");
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void ANewPlayerIsCreatedAndGetsTheGameSettings()
+    {
+        BootAgainstBackend();
+        RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
+
+        HoopSmashGameSettings settings = (HoopSmashGameSettings)HoopSmashGameSettingsManager.Instance.GetGameSettings();
+        Assert.Equal(20, settings.levelSettings.excessLevelsNumHoops);
+        Assert.Equal(1500, settings.gameplaySettings.shieldSettings.appearDelay);
+        Assert.Equal("p1", MonoSingleton<PlayerHandler>.Instance.GetPlayerID());
+        Assert.Contains("GET game/settings player=p1 -> 200", m_backend.Log);
+
+        // A returning player keeps the saved id and is not created again.
+        BootAgainstBackend();
+        HoopSmashGameSettingsManager.Instance.GetGameSettings();
+        RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
+        Assert.Contains("GET game/settings player=p1 -> 200", m_backend.Log.Skip(2));
+        Assert.Equal(1, m_backend.Log.Count(line => line.Contains("player/new")));
+    }
+
+    [Fact]
+    public void ANewerRequiredVersionShowsTheForceUpgradePopupOnceAndItOpensTheStore()
+    {
+        m_backend.RequiredClientVersion = "9.0";
+        BootAgainstBackend();
+        RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
+
+        Assert.Single(Object.FindObjectsOfType<PopupForceUpgrade>());
+        GameObject.Find("UpgradeButton").GetComponent<Button>().onClick.Invoke();
+        Assert.Contains("market://details?id=com.samplegames.hoopsmash", EngineHost.OpenedUrls);
+    }
+
+    [Fact]
+    public void LevelsComeInOrderWithTheirChunksAndAFreshCachedAnswerIsNotAskedAgain()
+    {
+        BootAgainstBackend();
+        ResponseObjectHandler live = null, cached = null;
+        BaseOptions options = new BaseOptions { cacheTimeOut = 60000 };
+        LevelRequest.GetLevels(options, null, null, null, answer => live = answer, answer => cached = answer);
+        RunUntil(() => live != null);
+
+        Level first = live.GetHitFromIndex<Level>(0);
+        Assert.Equal("level_1", first.objectID);
+        Assert.NotNull(live.GetHelperObject<LevelChunk>(first.chunks[0]));
+
+        LevelRequest.GetLevels(options, null, null, null, answer => live = null, answer => cached = answer);
+        Assert.NotNull(cached);
+        Assert.Equal(1, m_backend.Log.Count(line => line.Contains("hoopsmash/levels")));
+    }
+
+    [Fact]
+    public void AnUnreachableBackendIsANetworkLossUntilItAnswersAgainAndOfflineFailsAtOnce()
+    {
+        Hashtable error = null;
+        BootAgainstBackend("http://127.0.0.1:1");
+        LevelRequest.GetLevels(new BaseOptions(), null, null, answer => error = answer, null, null);
+        RunUntil(() => error != null);
+        Assert.Equal(0, error["code"]);
+        Assert.True(HoopSmashServer.Instance.NetworkLoss);
+
+        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
+        bool answered = false;
+        LevelRequest.GetLevels(new BaseOptions(), null, null, null, answer => answered = true, null);
+        RunUntil(() => answered);
+        Assert.False(HoopSmashServer.Instance.NetworkLoss);
+
+        error = null;
+        EngineHost.Reachability = NetworkReachability.NotReachable;
+        LevelRequest.GetLevels(new BaseOptions(), null, null, answer => error = answer, null, null);
+        Assert.Equal(0, error["code"]);
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        m_backend.Stop();
+    }
+}
