@@ -50,6 +50,7 @@ public static class Program
                     for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / FRAME)); i++)
                     {
                         EngineHost.Frame(FRAME);
+                        System.Threading.Thread.Sleep((int)(FRAME * 1000));
                     }
                     break;
                 case "offline":

@@ -1,4 +1,9 @@
+using System.Collections.Generic;
 using Core.Utils;
+using Evrario;
+using EvrarioRequests;
+using HoopSmashRequest;
+using HoopSmashServerObject;
 
 /// <summary>
 /// Keeps the player's level number (zero based, saved) and answers the level and chunk data the
@@ -7,6 +12,13 @@ using Core.Utils;
 public class LevelManager : MonoSingleton<LevelManager>
 {
     private const string CURRENT_LEVEL_KEY = "CURRENT_LEVEL";
+
+    // A week: the cached levels answer first, so the game can start without the backend.
+    private const int LEVELS_CACHE_TIME = 7 * 24 * 60 * 60 * 1000;
+
+    private List<Level> m_levels = new List<Level>();
+
+    private Dictionary<string, LevelChunk> m_chunks = new Dictionary<string, LevelChunk>();
 
     private int m_level;
 
@@ -28,6 +40,27 @@ public class LevelManager : MonoSingleton<LevelManager>
 
     public void FetchLevels()
     {
+        BaseOptions options = new BaseOptions();
+        options.cacheTimeOut = LEVELS_CACHE_TIME;
+        LevelRequest.GetLevels(options, null, null, null, HandleLevelsReceived, HandleLevelsReceived);
+    }
+
+    /// <summary>
+    /// The levels are the hits in the server's order; their chunks come as helper objects.
+    /// </summary>
+    private void HandleLevelsReceived(ResponseObjectHandler objHandler)
+    {
+        m_levels.Clear();
+        for (int i = 0; i < objHandler.GetNumHits(); i++)
+        {
+            m_levels.Add(objHandler.GetHitFromIndex<Level>(i));
+        }
+
+        m_chunks.Clear();
+        foreach (LevelChunk chunk in objHandler.GetHelperObjects<LevelChunk>())
+        {
+            m_chunks[chunk.objectID] = chunk;
+        }
     }
 
     public int GetLevel()
@@ -40,7 +73,7 @@ public class LevelManager : MonoSingleton<LevelManager>
     /// </summary>
     public HoopSmashServerObject.Level GetLevelDataForCurrentLevel()
     {
-        return null;
+        return m_level < m_levels.Count ? m_levels[m_level] : null;
     }
 
     public HoopSmashServerObject.LevelChunk GetRandomEasyChunk(float patternChance)
@@ -60,7 +93,9 @@ public class LevelManager : MonoSingleton<LevelManager>
 
     public HoopSmashServerObject.LevelChunk GetChunkFromID(string chunkID)
     {
-        return null;
+        LevelChunk chunk;
+        m_chunks.TryGetValue(chunkID, out chunk);
+        return chunk;
     }
 
     public void PlayAgain()

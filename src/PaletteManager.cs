@@ -1,4 +1,9 @@
+using System.Collections.Generic;
 using Core.Utils;
+using Evrario;
+using EvrarioRequests;
+using HoopSmashRequest;
+using HoopSmashServerObject;
 
 /// <summary>
 /// The colour palettes served by the backend, one colour per place on the rings and pole.
@@ -15,11 +20,32 @@ public class PaletteManager : MonoSingleton<PaletteManager>
         SOLID_SIDE
     }
 
-    protected override void Init()
-    {
-    }
+    // A week: the cached palettes answer first, so the game can start without the backend.
+    private const int PALETTES_CACHE_TIME = 7 * 24 * 60 * 60 * 1000;
+
+    private List<Palette> m_palettes = new List<Palette>();
 
     public void FetchPalettes()
     {
+        BaseOptions options = new BaseOptions();
+        options.cacheTimeOut = PALETTES_CACHE_TIME;
+        PaletteRequest.GetPalettes(options, null, null, null, HandlePalettesReceived, HandlePalettesReceived);
+    }
+
+    /// <summary>
+    /// The palettes are kept in the order that the PaletteOrder helper gives.
+    /// </summary>
+    private void HandlePalettesReceived(ResponseObjectHandler objHandler)
+    {
+        PaletteOrder order = objHandler.GetHelperObject<PaletteOrder>();
+        m_palettes.Clear();
+        foreach (string paletteID in order.orderedPaletteIDs)
+        {
+            Palette palette = objHandler.GetHit<Palette>(paletteID);
+            if (palette != null)
+            {
+                m_palettes.Add(palette);
+            }
+        }
     }
 }

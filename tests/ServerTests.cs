@@ -40,10 +40,11 @@ public class ServerTests : GameTest
         Assert.Contains("GET game/settings player=p1 -> 200", m_backend.Log);
 
         // A returning player keeps the saved id and is not created again.
+        int linesBefore = m_backend.Log.Count;
         BootAgainstBackend();
         HoopSmashGameSettingsManager.Instance.GetGameSettings();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
-        Assert.Contains("GET game/settings player=p1 -> 200", m_backend.Log.Skip(2));
+        Assert.Contains("GET game/settings player=p1 -> 200", m_backend.Log.Skip(linesBefore));
         Assert.Equal(1, m_backend.Log.Count(line => line.Contains("player/new")));
     }
 
@@ -60,21 +61,35 @@ public class ServerTests : GameTest
     }
 
     [Fact]
-    public void LevelsComeInOrderWithTheirChunksAndAFreshCachedAnswerIsNotAskedAgain()
+    public void LevelsAndPalettesAreFetchedAtBootAndTheNextStartWithoutTheBackendUsesTheCache()
     {
         BootAgainstBackend();
-        ResponseObjectHandler live = null, cached = null;
-        BaseOptions options = new BaseOptions { cacheTimeOut = 60000 };
-        LevelRequest.GetLevels(options, null, null, null, answer => live = answer, answer => cached = answer);
-        RunUntil(() => live != null);
-
-        Level first = live.GetHitFromIndex<Level>(0);
+        RunUntil(() => LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
+        Level first = LevelManager.Instance.GetLevelDataForCurrentLevel();
         Assert.Equal("level_1", first.objectID);
-        Assert.NotNull(live.GetHelperObject<LevelChunk>(first.chunks[0]));
+        Assert.Equal(4, LevelManager.Instance.GetChunkFromID("chunk_hard_1").hoops.Length);
+        RunUntil(() => m_backend.Log.Any(line => line.Contains("GET hoopsmash/palettes")));
+        EngineHost.Frame();
 
-        LevelRequest.GetLevels(options, null, null, null, answer => live = null, answer => cached = answer);
-        Assert.NotNull(cached);
-        Assert.Equal(1, m_backend.Log.Count(line => line.Contains("hoopsmash/levels")));
+        m_backend.Stop();
+        BootAgainstBackend();
+        Assert.Equal("level_1", LevelManager.Instance.GetLevelDataForCurrentLevel().objectID);
+        RunUntil(() => HoopSmashServer.Instance.NetworkLoss);
+    }
+
+    [Fact]
+    public void ACachedAnswerComesBeforeTheLiveOneOnlyWhileYoungerThanTheTimeout()
+    {
+        BootAgainstBackend();
+        RunUntil(() => LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
+
+        ResponseObjectHandler cached = null;
+        int live = 0;
+        LevelRequest.GetLevels(new BaseOptions { cacheTimeOut = 0 }, null, null, null, answer => live++, answer => cached = answer);
+        Assert.Null(cached);
+        LevelRequest.GetLevels(new BaseOptions { cacheTimeOut = 60000 }, null, null, null, answer => live++, answer => cached = answer);
+        Assert.Equal("level_1", cached.GetHitFromIndex<Level>(0).objectID);
+        RunUntil(() => live == 2);
     }
 
     [Fact]

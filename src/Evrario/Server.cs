@@ -33,6 +33,7 @@ namespace Evrario
         private Dictionary<string, Queue<QueuedRequest>> m_groups = new Dictionary<string, Queue<QueuedRequest>>();
         private HashSet<string> m_groupsInProgress = new HashSet<string>();
         private Hashtable m_cache;
+        private bool m_cacheDirty;
         private bool m_connectionFailed;
         private bool m_updateAvailableProcessed;
 
@@ -117,7 +118,7 @@ namespace Evrario
 
         /// <summary>
         /// Queues the request in its group (null is the default group). With a cache callback, a
-        /// cached answer younger than cacheTimeOut milliseconds answers at once and nothing is sent.
+        /// cached answer younger than cacheTimeOut milliseconds answers at once, before the live one.
         /// Without network the error callback gets code 0 at once.
         /// </summary>
         public void QueueRequest(Request request, string requestGroupId, Action<Hashtable> errorCallback, Action<ResponseObjectHandler> successCallback, Action<ResponseObjectHandler> cacheCallback, int cacheTimeOut)
@@ -135,7 +136,6 @@ namespace Evrario
                 if (entry != null && Date.GetEpochTimeMills() - Convert.ToInt64(entry[CACHE_TIME]) < cacheTimeOut)
                 {
                     cacheCallback(new ResponseObjectHandler((Hashtable)entry[CACHE_RESPONSE]));
-                    return;
                 }
             }
 
@@ -154,11 +154,15 @@ namespace Evrario
         }
 
         /// <summary>
-        /// Writes the cached answers to the data folder.
+        /// Writes the cached answers to the data folder, now or on the next frame.
         /// </summary>
         public void WriteOutCache(bool immediate = false)
         {
-            File.WriteAllText(GetCachePath(), JSON.JsonEncode(m_cache));
+            m_cacheDirty = !immediate;
+            if (immediate)
+            {
+                File.WriteAllText(GetCachePath(), JSON.JsonEncode(m_cache));
+            }
         }
 
         /// <summary>
@@ -167,6 +171,11 @@ namespace Evrario
         protected override void Update()
         {
             base.Update();
+
+            if (m_cacheDirty)
+            {
+                WriteOutCache(true);
+            }
 
             // A callback may queue more requests, so the groups are walked from a copy.
             foreach (string group in new List<string>(m_groups.Keys))
@@ -240,6 +249,7 @@ namespace Evrario
                 entry[CACHE_TIME] = Date.GetEpochTimeMills();
                 entry[CACHE_RESPONSE] = decoded;
                 m_cache[queued.cacheKey] = entry;
+                WriteOutCache();
             }
 
             if (queued.successCallback != null)
