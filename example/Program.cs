@@ -14,8 +14,16 @@ public static class Program
     public static void Main(string[] args)
     {
         // The backend stand-in runs beside the game, on the port of the game's server setting.
+        // When that port is taken, the backend already listening there is used.
         EvrarioServer.Backend backend = new EvrarioServer.Backend();
-        backend.Start(new Uri(Resources.Load<Evrario.ServerSettings>("Settings/Server").url).Port);
+        try
+        {
+            backend.Start(new Uri(Resources.Load<Evrario.ServerSettings>("Settings/Server").url).Port);
+        }
+        catch (System.Net.HttpListenerException)
+        {
+            Console.Error.WriteLine("the backend's port is taken; using the backend there");
+        }
 
         EngineHost.LoadScene("Main");
         EngineHost.Frame(FRAME);
@@ -107,10 +115,13 @@ public static class Program
         {
             Describe(root.transform, text);
         }
+        text.Append("score ").Append(ScoreManager.Instance.score).Append(", level ").Append(LevelManager.Instance.GetLevel() + 1)
+            .Append(", rings left ").Append(RingSpawner.Instance.GetRingsLeft()).Append('\n');
         Record(text, "opened URL", EngineHost.OpenedUrls);
         Record(text, "toast", AndroidNativeFunctions.Toasts);
         Record(text, "share", AndroidNativeShare.Shares);
         Record(text, "notification", Assets.SimpleAndroidNotifications.NotificationManager.Notifications);
+        Record(text, "review", AndroidInAppReview.Requests);
         return text.ToString();
     }
 

@@ -39,7 +39,8 @@ public class GameScreen : UI.Screen {
         // Saved, so the free first shield is given once across sessions, not once per run.
         m_hasUsedShieldBefore = SaveDataManager.GetBool("HAS_USED_SHIELD_BEFORE", false);
 
-        m_shieldButtonImage = m_shieldButton.GetComponentInChildren<Image>();
+        // The button is inactive by now, so the search includes inactive objects.
+        m_shieldButtonImage = m_shieldButton.GetComponentInChildren<Image>(true);
     }
 
     protected override void OnDestroy() {

@@ -19,12 +19,9 @@ public class HapticFeedbackManager : MonoSingleton<HapticFeedbackManager>
         m_hapticEnabled = SaveDataManager.GetBool(HAPTIC_ENABLED_KEY, true);
     }
 
-    /// <summary>
-    /// The game is an Android build, and Android devices vibrate.
-    /// </summary>
     public bool DeviceSupportsHaptic()
     {
-        return true;
+        return UnityEngine.SystemInfo.supportsVibration;
     }
 
     public void SetHapticEnable(bool enable)

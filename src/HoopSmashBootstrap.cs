@@ -131,6 +131,7 @@ public class HoopSmashBootstrap : Bootstrap
         MonoSingleton<RateAppManager>.Instance.SetPopupScreen(ScreenID.START_SCREEN);
 
         MonoSingleton<HoopSmashThemeUtils>.Instance.Touch();
+        MonoSingleton<Analytics>.Instance.Touch();
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Core.Utils;
+using Core.XP;
 using Evrario;
 using EvrarioRequests;
 using HoopSmashRequest;
@@ -7,7 +8,7 @@ using HoopSmashServerObject;
 
 /// <summary>
 /// Keeps the player's level number (zero based, saved) and answers the level and chunk data the
-/// ring spawner builds levels from.
+/// ring spawner builds levels from. Runs the level: start, finish, game over and the last chances.
 /// </summary>
 public class LevelManager : MonoSingleton<LevelManager>
 {
@@ -24,11 +25,19 @@ public class LevelManager : MonoSingleton<LevelManager>
 
     private bool m_playerHasShield;
 
+    private LevelChunk m_lastChunk;
+
+    private int m_oneLastChancesUsed;
+
     protected override void Init()
     {
         m_level = SaveDataManager.GetInt(CURRENT_LEVEL_KEY, 0);
 
         GameEvents.ShieldActivated += HandleShieldActivated;
+        GameEvents.StartPressed += PlayAgain;
+        GameEvents.HitFinish += HandleHitFinish;
+        GameEvents.GameOver += HandleGameOver;
+        GameEvents.ContinueOneLastChance += HandleContinueOneLastChance;
     }
 
     protected override void OnDestroy()
@@ -36,10 +45,17 @@ public class LevelManager : MonoSingleton<LevelManager>
         base.OnDestroy();
 
         GameEvents.ShieldActivated -= HandleShieldActivated;
+        GameEvents.StartPressed -= PlayAgain;
+        GameEvents.HitFinish -= HandleHitFinish;
+        GameEvents.GameOver -= HandleGameOver;
+        GameEvents.ContinueOneLastChance -= HandleContinueOneLastChance;
     }
 
     public void FetchLevels()
     {
+        // Levels are built with the game settings, so those are asked for with the levels.
+        HoopSmashGameSettingsManager.Instance.GetGameSettings();
+
         BaseOptions options = new BaseOptions();
         options.cacheTimeOut = LEVELS_CACHE_TIME;
         LevelRequest.GetLevels(options, null, null, null, HandleLevelsReceived, HandleLevelsReceived);
@@ -78,17 +94,46 @@ public class LevelManager : MonoSingleton<LevelManager>
 
     public HoopSmashServerObject.LevelChunk GetRandomEasyChunk(float patternChance)
     {
-        return null;
+        return GetRandomChunk(RingSpawner.Difficulty.EASY, patternChance);
     }
 
     public HoopSmashServerObject.LevelChunk GetRandomMediumChunk(float patternChance)
     {
-        return null;
+        return GetRandomChunk(RingSpawner.Difficulty.MEDIUM, patternChance);
     }
 
     public HoopSmashServerObject.LevelChunk GetRandomHardChunk(float patternChance)
     {
-        return null;
+        return GetRandomChunk(RingSpawner.Difficulty.HARD, patternChance);
+    }
+
+    /// <summary>
+    /// A random chunk of the difficulty; with the pattern chance (percent) the last chunk picked is
+    /// repeated when it has that difficulty. Null when there is no chunk of the difficulty.
+    /// </summary>
+    private LevelChunk GetRandomChunk(RingSpawner.Difficulty difficulty, float patternChance)
+    {
+        if (m_lastChunk != null && m_lastChunk.difficulty == (int)difficulty && UnityEngine.Random.Range(0f, 100f) < patternChance)
+        {
+            return m_lastChunk;
+        }
+
+        List<LevelChunk> chunks = new List<LevelChunk>();
+        foreach (LevelChunk chunk in m_chunks.Values)
+        {
+            if (chunk.difficulty == (int)difficulty)
+            {
+                chunks.Add(chunk);
+            }
+        }
+
+        if (chunks.Count == 0)
+        {
+            return null;
+        }
+
+        m_lastChunk = chunks[UnityEngine.Random.Range(0, chunks.Count)];
+        return m_lastChunk;
     }
 
     public HoopSmashServerObject.LevelChunk GetChunkFromID(string chunkID)
@@ -98,8 +143,27 @@ public class LevelManager : MonoSingleton<LevelManager>
         return chunk;
     }
 
+    /// <summary>
+    /// Builds the current level afresh (same rings, spin from the start, new colours) on the game
+    /// screen.
+    /// </summary>
     public void PlayAgain()
     {
+        m_lastChunk = null;
+        m_oneLastChancesUsed = 0;
+        RingTimer.Instance.SetTime(0f);
+        RingTimer.Instance.SetSlowMo(1f);
+        ColorManager.Instance.SetRandomColor();
+
+        RingSpawner.Instance.DestroyRings();
+        RingSpawner.Instance.CreateLevel(m_level);
+
+        HoopSmashScreenManager.ReplaceAllScreens(HoopSmashScreenManager.Screen.GAME_SCREEN);
+    }
+
+    public int GetNumOneLastChancesUsed()
+    {
+        return m_oneLastChancesUsed;
     }
 
     /// <summary>
@@ -124,8 +188,44 @@ public class LevelManager : MonoSingleton<LevelManager>
         return m_playerHasShield || HoopSmashDebugPage.HasShield;
     }
 
+    public void SpendShield()
+    {
+        m_playerHasShield = false;
+    }
+
     private void HandleShieldActivated()
     {
         m_playerHasShield = true;
+    }
+
+    /// <summary>
+    /// The tutorial's finish marks the tutorial done and leads to the start screen; a level's
+    /// finish saves the next level and shows the level complete screen.
+    /// </summary>
+    private void HandleHitFinish()
+    {
+        SoundManager.Instance.PlayClip(AudioClipName.levelCompleteClip);
+
+        if (FTUE.GetDone() == false)
+        {
+            SaveDataManager.SetBool(BucketXP.HAS_SEEN_FTUE, true);
+            GameEvents.SendFTUECompleteEvent();
+            HoopSmashScreenManager.ReplaceAllScreens(HoopSmashScreenManager.Screen.START_SCREEN);
+            return;
+        }
+
+        SetLevelComplete(m_level);
+        GameEvents.SendLevelCompleteEvent();
+        HoopSmashScreenManager.PushScreen(HoopSmashScreenManager.Screen.LEVEL_COMPLETE);
+    }
+
+    private void HandleGameOver()
+    {
+        HoopSmashScreenManager.PushScreen(HoopSmashScreenManager.Screen.GAME_OVER);
+    }
+
+    private void HandleContinueOneLastChance()
+    {
+        m_oneLastChancesUsed++;
     }
 }

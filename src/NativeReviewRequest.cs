@@ -13,6 +13,7 @@ public class NativeReviewRequest
     public static IEnumerator RequestReview(Action failedCallback, Action showedCallback)
     {
         yield return null;
+        AndroidInAppReview.RequestReview(failedCallback, showedCallback);
     }
 }
 #endif

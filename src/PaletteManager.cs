@@ -4,6 +4,7 @@ using Evrario;
 using EvrarioRequests;
 using HoopSmashRequest;
 using HoopSmashServerObject;
+using UnityEngine;
 
 /// <summary>
 /// The colour palettes served by the backend, one colour per place on the rings and pole.
@@ -47,5 +48,37 @@ public class PaletteManager : MonoSingleton<PaletteManager>
                 m_palettes.Add(palette);
             }
         }
+
+        ApplyPalettes();
+    }
+
+    /// <summary>
+    /// The server palettes replace the scene's colour lists; a palette colours tops and sides alike.
+    /// </summary>
+    private void ApplyPalettes()
+    {
+        if (m_palettes.Count == 0)
+        {
+            return;
+        }
+
+        List<ColorList> colorLists = new List<ColorList>();
+        foreach (Palette palette in m_palettes)
+        {
+            ColorList colorList = new ColorList();
+            colorList.BGColor = ParseColour(palette.background);
+            colorList.cylnder = ParseColour(palette.pole);
+            colorList.smashableTop = colorList.smashableSide = ParseColour(palette.smashable);
+            colorList.solidTop = colorList.solidSide = ParseColour(palette.solid);
+            colorLists.Add(colorList);
+        }
+        ColorManager.Instance.colorLists = colorLists;
+    }
+
+    private static Color ParseColour(string htmlColour)
+    {
+        Color colour;
+        ColorUtility.TryParseHtmlString(htmlColour, out colour);
+        return colour;
     }
 }

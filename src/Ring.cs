@@ -5,6 +5,14 @@ public class Ring : BaseBehaviour {
 
 	float m_spinTime;
 
+	protected override void Start() {
+		base.Start();
+		// Each segment takes the level palette's colour of its kind.
+		foreach (MeshRenderer segment in GetComponentsInChildren<MeshRenderer> ()) {
+			segment.material.color = ColorManager.Instance.GetColorFromlocation (segment.CompareTag ("Smashable") ? PaletteManager.ColourLocation.SMASHABLE_TOP : PaletteManager.ColourLocation.SOLID_TOP);
+		}
+	}
+
 	protected override void Update() {
 		base.Update();
 		// Rotation is derived from the shared timer, not accumulated per frame, so every ring

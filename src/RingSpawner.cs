@@ -24,6 +24,7 @@ public class RingSpawner : MonoSingleton<RingSpawner> {
 	[SerializeField] private Transform m_playerSpawnPoint;
 	[SerializeField] private RingGroup m_tutorialRings;
 	[SerializeField] private float m_continueYDistanceAboveTopRing;
+	[SerializeField] private PlayerBall m_defaultBall;
 
 	private RingFinish m_finish;
 
@@ -36,7 +37,10 @@ public class RingSpawner : MonoSingleton<RingSpawner> {
 	private int m_totalRings = 0;
 
 	protected override void Init() {
-		
+		// Before the tutorial is done the game starts on the tutorial's rings.
+		if (!FTUE.GetDone()) {
+			CreateFTUE();
+		}
 	}
 
 	protected override void Awake() {
@@ -66,6 +70,11 @@ public class RingSpawner : MonoSingleton<RingSpawner> {
 	{
 		m_ringsInPlay.Remove (ring);
 		SoundManager.Instance.PlayClip (AudioClipName.ringSmashClip);
+	}
+
+	public int GetRingsLeft() {
+		// The finish ring is left out of the count.
+		return Mathf.Max(m_ringsInPlay.Count - 1, 0);
 	}
 
 	public float GetPercentComplete() {
@@ -104,11 +113,11 @@ public class RingSpawner : MonoSingleton<RingSpawner> {
 		float totalChance = level.easySegmentChance + level.mediumSegmentChance + level.hardSegmentChance;
 		float randChance = Random.Range (0f, totalChance);
 
-		// The medium test compares against the raw medium chance rather than a running sum, so
-		// with easy 0.5 and medium 0.3 every roll from 0.5 onward falls to hard.
+		// The chances add up: with easy 0.5 and medium 0.3, rolls below 0.5 are easy, below 0.8
+		// medium and the rest hard.
 		if (randChance < level.easySegmentChance) {
 			return LevelManager.Instance.GetRandomEasyChunk (level.patternChance);
-		} else if (randChance < level.mediumSegmentChance) {
+		} else if (randChance < level.easySegmentChance + level.mediumSegmentChance) {
 			return LevelManager.Instance.GetRandomMediumChunk (level.patternChance);
 		} else {
 			return LevelManager.Instance.GetRandomHardChunk (level.patternChance);
@@ -147,8 +156,8 @@ public class RingSpawner : MonoSingleton<RingSpawner> {
         }
 
 
-        // If no ball is passed and none is equipped, this throws.
-        PlayerBall playerBallPrefab = ball.m_ball;
+        // If no ball is passed and none is equipped, the default ball is spawned.
+        PlayerBall playerBallPrefab = ball != null ? ball.m_ball : m_defaultBall;
         m_playerBall = Instantiate(playerBallPrefab, m_playerSpawnPoint);
         m_playerBall.transform.position = m_playerStartPos;
         if (isContinue)

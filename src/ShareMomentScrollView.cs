@@ -12,4 +12,15 @@ public class ShareMomentScrollView : BaseBehaviour
     {
         m_endDragCallback = endDragCallback;
     }
+
+    /// <summary>
+    /// The end of a drag on the scroll view.
+    /// </summary>
+    public void OnEndDrag()
+    {
+        if (m_endDragCallback != null)
+        {
+            m_endDragCallback();
+        }
+    }
 }

@@ -32,7 +32,7 @@ public class UpgradesServer : BaseServer
 		criteria.type = typeof(EvrarioUpgrade);
 		criteria.includeInServerResponse = false;
 
-		Upgrades.GetUpgrades(new BaseOptions() { cacheTimeOut = 300000 }, criteria, HandleRequestFail, HandleRequestSuccess, HandleRequestSuccess);
+		Upgrades.GetUpgrades(new BaseOptions() { cacheTimeOut = 300000 }, criteria, HandleRequestFail, HandleRequestSuccess, HandleCacheSuccess);
 	}
 	
 	void HandleCacheSuccess( ResponseObjectHandler objHandler )

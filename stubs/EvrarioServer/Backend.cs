@@ -1,4 +1,4 @@
-// Stand-in for the game's backend ("Evrario"): serves the documents of its data files by endpoint and creates players.
+// Stand-in for the game's backend ("Evrario"): serves the documents of its data files by endpoint, creates players, records analytics events and serves asset bundles.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,14 +15,19 @@ namespace EvrarioServer
     /// A small HTTP server on 127.0.0.1. Every answer is computed from the request and the stored
     /// documents: data/server.json names the required client version and, per endpoint, the
     /// document types sent as hits and as helpers; every other data/*.json file holds documents.
+    /// GET bundles/NAME sends the file data/bundles/NAME.json.
     /// </summary>
     public class Backend : IDisposable
     {
+        private const string BUNDLES = "bundles/";
+
         private readonly object m_lock = new object();
         private readonly List<JObject> m_documents = new List<JObject>();
         private readonly JObject m_endpoints;
         private readonly List<JObject> m_players = new List<JObject>();
         private readonly List<string> m_log = new List<string>();
+        private readonly List<JToken> m_analyticsEvents = new List<JToken>();
+        private readonly string m_dataFolder;
         private HttpListener m_listener;
 
         public string Url { get; private set; }
@@ -38,6 +43,14 @@ namespace EvrarioServer
         }
 
         /// <summary>
+        /// A copy of the analytics events received so far, in order.
+        /// </summary>
+        public List<JToken> AnalyticsEvents
+        {
+            get { lock (m_lock) { return new List<JToken>(m_analyticsEvents); } }
+        }
+
+        /// <summary>
         /// A copy of the ids of the players created so far, in order.
         /// </summary>
         public List<string> Players
@@ -48,6 +61,7 @@ namespace EvrarioServer
         public Backend()
         {
             string dataFolder = Path.Combine(Path.GetDirectoryName(typeof(Backend).Assembly.Location), "data");
+            m_dataFolder = dataFolder;
             JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, "server.json")));
             RequiredClientVersion = (string)server["required_client_version"];
             m_endpoints = (JObject)server["endpoints"];
@@ -133,6 +147,12 @@ namespace EvrarioServer
             int status;
             JObject reply;
 
+            if (endpoint.StartsWith(BUNDLES))
+            {
+                SendBundle(context, endpoint);
+                return;
+            }
+
             string body;
             using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
             {
@@ -175,6 +195,25 @@ namespace EvrarioServer
             context.Response.Close();
         }
 
+        private void SendBundle(HttpListenerContext context, string endpoint)
+        {
+            string file = Path.Combine(m_dataFolder, endpoint + ".json");
+            int status = File.Exists(file) ? 200 : 404;
+            lock (m_lock)
+            {
+                string line = "GET " + endpoint + " -> " + status;
+                m_log.Add(line);
+                Console.Error.WriteLine(line);
+            }
+
+            byte[] bytes = status == 200 ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes(Error(status, "unknown bundle").ToString(Formatting.None));
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
         private JObject Answer(string endpoint, JObject request, out int status)
         {
             JArray hits = new JArray();
@@ -185,6 +224,13 @@ namespace EvrarioServer
                 JObject player = new JObject { ["type"] = "player", ["id"] = "p" + (m_players.Count + 1) };
                 m_players.Add(player);
                 hits.Add(player.DeepClone());
+            }
+            else if (endpoint == "analytics")
+            {
+                foreach (JToken analyticsEvent in request["args"]?["events"] as JArray ?? new JArray())
+                {
+                    m_analyticsEvents.Add(analyticsEvent.DeepClone());
+                }
             }
             else if (m_endpoints[endpoint] is JObject route)
             {

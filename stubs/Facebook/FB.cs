@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): app events are recorded, nothing is sent.
+// Stand-in for the Facebook SDK (Facebook.Unity): app events are recorded and logged, nothing is sent.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -10,6 +10,7 @@ namespace Facebook.Unity
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
             LoggedEvents.Add(logEvent);
+            UnityEngine.Debug.Log("FB app event: " + logEvent);
         }
     }
 }

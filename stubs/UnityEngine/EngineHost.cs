@@ -24,6 +24,7 @@ namespace UnityEngine
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Reset();
             Random.InitState(0);
+            SystemInfo.supportsVibration = true;
         }
 
         public static GameObject LoadScene(string resourcePath)

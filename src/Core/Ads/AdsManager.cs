@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Core.Debugging;
 using Core.Utils;
 using UnityEngine;
 
@@ -6,7 +8,7 @@ namespace Core.Ads
 {
     /// <summary>
     /// Game-facing ads entry point: interstitials gated by the project's location rule, rewarded
-    /// videos requested by the player, and banners, all served by the IronSource provider.
+    /// videos requested by the player, and banners, each served by the provider EmbededCoreConfig names.
     /// </summary>
     public class AdsManager : MonoSingleton<AdsManager>
     {
@@ -24,7 +26,11 @@ namespace Core.Ads
             FailedNoInternet
         }
 
-        private AdsProviderBase m_provider;
+        private readonly Dictionary<string, AdsProviderBase> m_providers = new Dictionary<string, AdsProviderBase>();
+
+        private AdsProviderBase m_interstitialProvider;
+        private AdsProviderBase m_rewardProvider;
+        private AdsProviderBase m_bannerProvider;
 
         private Func<string, bool> m_canShowInterstitialAtLocation;
 
@@ -32,20 +38,39 @@ namespace Core.Ads
 
         private Action<VideoResult> m_videoCallback;
 
+        private bool m_videoRewarded;
+
         protected override void Init()
         {
-            m_provider = new AdsProviderIronSource();
-            m_provider.Init(gameObject);
-            m_provider.LoadInterstitial();
+            m_interstitialProvider = GetProvider(EmbededCoreConfig.ADS_INTERSTITIAL_PROVIDER);
+            m_rewardProvider = GetProvider(EmbededCoreConfig.ADS_REWARD_PROVIDER);
+            m_bannerProvider = GetProvider(EmbededCoreConfig.ADS_BANNER_PROVIDER);
+            m_interstitialProvider.LoadInterstitial();
+        }
+
+        /// <summary>
+        /// One provider per network name, shared by the ad types it serves; every name in
+        /// EmbededCoreConfig is IronSource, the only network built in.
+        /// </summary>
+        private AdsProviderBase GetProvider(string name)
+        {
+            if (m_providers.ContainsKey(name) == false)
+            {
+                AdsProviderBase provider = new AdsProviderIronSource();
+                provider.Init(gameObject);
+                m_providers[name] = provider;
+            }
+
+            return m_providers[name];
         }
 
         protected override void OnEnable()
         {
             base.OnEnable();
 
-            if (m_provider != null)
+            foreach (AdsProviderBase provider in m_providers.Values)
             {
-                m_provider.OnEnable();
+                provider.OnEnable();
             }
         }
 
@@ -53,17 +78,25 @@ namespace Core.Ads
         {
             base.OnDisable();
 
-            if (m_provider != null)
+            foreach (AdsProviderBase provider in m_providers.Values)
             {
-                m_provider.OnDisable();
+                provider.OnDisable();
             }
         }
 
         private void OnApplicationPause(bool isPaused)
         {
-            if (m_provider != null)
+            foreach (AdsProviderBase provider in m_providers.Values)
             {
-                m_provider.OnApplicationPause(isPaused);
+                provider.OnApplicationPause(isPaused);
+            }
+        }
+
+        public void SetConsent(bool consented)
+        {
+            foreach (AdsProviderBase provider in m_providers.Values)
+            {
+                provider.SetConsent(consented);
             }
         }
 
@@ -79,11 +112,11 @@ namespace Core.Ads
         {
             if (enable)
             {
-                m_provider.LoadBanner();
+                m_bannerProvider.LoadBanner();
             }
             else
             {
-                m_provider.DestroyBanner();
+                m_bannerProvider.DestroyBanner();
             }
         }
 
@@ -95,10 +128,10 @@ namespace Core.Ads
         {
             bool locationAllowed = m_canShowInterstitialAtLocation == null || m_canShowInterstitialAtLocation(location);
 
-            if (locationAllowed && m_provider.IsInterstitialReady() && m_provider.IsInterstitialPlacementCapped(location) == false)
+            if (locationAllowed && m_interstitialProvider.IsInterstitialReady() && m_interstitialProvider.IsInterstitialPlacementCapped(location) == false)
             {
                 m_interstitialCallback = callback;
-                m_provider.ShowInterstitial(location);
+                m_interstitialProvider.ShowInterstitial(location);
                 return;
             }
 
@@ -110,7 +143,7 @@ namespace Core.Ads
 
         public bool CanShowUserRequestedAd(string location)
         {
-            return m_provider.IsRewardedVideoAvailable(location);
+            return m_rewardProvider.IsRewardedVideoAvailable(location);
         }
 
         /// <summary>
@@ -132,7 +165,8 @@ namespace Core.Ads
             }
 
             m_videoCallback = callback;
-            m_provider.ShowRewardedVideo(location);
+            m_videoRewarded = false;
+            m_rewardProvider.ShowRewardedVideo(location);
         }
 
         private void SendVideoResult(Action<VideoResult> callback, VideoResult result)
@@ -142,5 +176,52 @@ namespace Core.Ads
                 callback(result);
             }
         }
+
+        #region Provider Callbacks
+        internal void HandleInterstitialShown()
+        {
+            Debugger.Log("Interstitial shown");
+            AdEvents.SendInterstitialAdShown();
+        }
+
+        /// <summary>
+        /// The next interstitial is loaded before the caller resumes.
+        /// </summary>
+        internal void HandleInterstitialClosed()
+        {
+            m_interstitialProvider.LoadInterstitial();
+
+            Action callback = m_interstitialCallback;
+            m_interstitialCallback = null;
+            if (callback != null)
+            {
+                callback();
+            }
+        }
+
+        internal void HandleRewardedVideoShown()
+        {
+            Debugger.Log("Rewarded video shown");
+            AdEvents.SendRewardAdShown();
+        }
+
+        internal void HandleRewardedVideoRewarded()
+        {
+            m_videoRewarded = true;
+        }
+
+        /// <summary>
+        /// A video closed without its reward counts as skipped.
+        /// </summary>
+        internal void HandleRewardedVideoClosed()
+        {
+            VideoResult result = m_videoRewarded ? VideoResult.Finished : VideoResult.Skipped;
+            Debugger.Log("Rewarded video closed: " + result);
+
+            Action<VideoResult> callback = m_videoCallback;
+            m_videoCallback = null;
+            SendVideoResult(callback, result);
+        }
+        #endregion
     }
 }

@@ -1,3 +1,4 @@
+using Core.Debugging;
 using UnityEngine;
 
 namespace Core.Ads
@@ -39,14 +40,17 @@ namespace Core.Ads
         #region Provider Callbacks
         protected void OnInterstitialAdReady()
         {
+            Debugger.Log("Interstitial ready");
         }
 
         protected void OnInterstitialAdShowSucceeded()
         {
+            AdsManager.Instance.HandleInterstitialShown();
         }
 
         protected void OnInterstitialAdClicked()
         {
+            Debugger.Log("Interstitial clicked");
         }
 
         protected void OnInterstitialAdOpened()
@@ -55,14 +59,17 @@ namespace Core.Ads
 
         protected void OnInterstitialAdClosed(string location)
         {
+            AdsManager.Instance.HandleInterstitialClosed();
         }
 
         protected void OnBannerAdLoaded()
         {
+            Debugger.Log("Banner loaded");
         }
 
         protected void OnBannerAdClicked()
         {
+            Debugger.Log("Banner clicked");
         }
 
         protected void OnBannerAdScreenPresented()
@@ -79,10 +86,12 @@ namespace Core.Ads
 
         protected void OnRewardedVideoAdOpened()
         {
+            AdsManager.Instance.HandleRewardedVideoShown();
         }
 
         protected void OnRewardedVideoAdClosed()
         {
+            AdsManager.Instance.HandleRewardedVideoClosed();
         }
 
         protected void OnRewardedVideoAdStarted()
@@ -93,8 +102,14 @@ namespace Core.Ads
         {
         }
 
+        protected void OnRewardedVideoAdRewarded()
+        {
+            AdsManager.Instance.HandleRewardedVideoRewarded();
+        }
+
         protected void OnRewardedVideoAvailabilityChanged(bool available)
         {
+            Debugger.Log("Rewarded video available: " + available);
         }
         #endregion
     }

@@ -3,77 +3,120 @@ using Utils;
 namespace Core.Ads
 {
 	/// <summary>
-	/// Every override is empty and the queries always return false, so this provider never reports
-	/// an interstitial ready, a placement capped or a rewarded video available.
+	/// Every override calls the IronSource SDK; the SDK's events, subscribed while enabled, are
+	/// forwarded to the base class callbacks.
 	/// </summary>
 	public class AdsProviderIronSource : AdsProviderBase
 	{
+		private IronSourceBannerPosition m_bannerPosition = IronSourceBannerPosition.BOTTOM;
+
 		public AdsProviderIronSource()
 		{ }
 
 		public override void Init( UnityEngine.GameObject parentObject )
 		{
+			IronSource.Agent.init(Core.Utils.EmbededCoreConfig.SUPERSONIC_APP_KEY_ANDROID, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER);
 		}
 
 		public override void OnEnable()
 		{
+			IronSourceEvents.onInterstitialAdReadyEvent += InterstitialReadyEvent;
+			IronSourceEvents.onInterstitialAdShowSucceededEvent += InterstitialShowSuccessEvent;
+			IronSourceEvents.onInterstitialAdClickedEvent += InterstitialAdClickedEvent;
+			IronSourceEvents.onInterstitialAdOpenedEvent += InterstitialAdOpenedEvent;
+			IronSourceEvents.onInterstitialAdClosedEvent += InterstitialAdClosedEvent;
+			IronSourceEvents.onBannerAdLoadedEvent += BannerAdLoadedEvent;
+			IronSourceEvents.onBannerAdClickedEvent += BannerAdClickedEvent;
+			IronSourceEvents.onBannerAdScreenPresentedEvent += BannerAdScreenPresentedEvent;
+			IronSourceEvents.onBannerAdScreenDismissedEvent += BannerAdScreenDismissedEvent;
+			IronSourceEvents.onBannerAdLeftApplicationEvent += BannerAdLeftApplicationEvent;
+			IronSourceEvents.onRewardedVideoAdOpenedEvent += RewardedVideoAdOpenedEvent;
+			IronSourceEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdClosedEvent;
+			IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoStartEvent;
+			IronSourceEvents.onRewardedVideoAdEndedEvent += RewardedVideoEndEvent;
+			IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+			IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += RewardedVideoAvailabilityChangedEvent;
 		}
 
 		public override void OnDisable()
 		{
+			IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialReadyEvent;
+			IronSourceEvents.onInterstitialAdShowSucceededEvent -= InterstitialShowSuccessEvent;
+			IronSourceEvents.onInterstitialAdClickedEvent -= InterstitialAdClickedEvent;
+			IronSourceEvents.onInterstitialAdOpenedEvent -= InterstitialAdOpenedEvent;
+			IronSourceEvents.onInterstitialAdClosedEvent -= InterstitialAdClosedEvent;
+			IronSourceEvents.onBannerAdLoadedEvent -= BannerAdLoadedEvent;
+			IronSourceEvents.onBannerAdClickedEvent -= BannerAdClickedEvent;
+			IronSourceEvents.onBannerAdScreenPresentedEvent -= BannerAdScreenPresentedEvent;
+			IronSourceEvents.onBannerAdScreenDismissedEvent -= BannerAdScreenDismissedEvent;
+			IronSourceEvents.onBannerAdLeftApplicationEvent -= BannerAdLeftApplicationEvent;
+			IronSourceEvents.onRewardedVideoAdOpenedEvent -= RewardedVideoAdOpenedEvent;
+			IronSourceEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent;
+			IronSourceEvents.onRewardedVideoAdStartedEvent -= RewardedVideoStartEvent;
+			IronSourceEvents.onRewardedVideoAdEndedEvent -= RewardedVideoEndEvent;
+			IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
+			IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= RewardedVideoAvailabilityChangedEvent;
 		}
 
 		public override void LoadInterstitial()
 		{
+			IronSource.Agent.loadInterstitial();
 		}
 
 		public override bool IsInterstitialReady()
 		{
-            return false;
+            return IronSource.Agent.isInterstitialReady();
 		}
 
 		public override void ShowInterstitial(string location)
 		{
+			IronSource.Agent.showInterstitial(location);
 		}
 
 		public override bool IsInterstitialPlacementCapped( string location )
 		{
-			return false;
+			return IronSource.Agent.isInterstitialPlacementCapped(location);
 		}
 
 		public override bool IsRewardedVideoAvailable(string location)
 		{
-			return false;
+			return IronSource.Agent.isRewardedVideoAvailable();
 		}
 
 		public override void ShowRewardedVideo(string location)
 		{
+			IronSource.Agent.showRewardedVideo(location);
 		}
 
 		public override void OnApplicationPause(bool isPaused)
 		{
+			IronSource.Agent.onApplicationPause(isPaused);
 		}
 
 		public override void SetBannerPosition( AdsManager.BannerPosition pos )
 		{
+			m_bannerPosition = pos == AdsManager.BannerPosition.TOP ? IronSourceBannerPosition.TOP : IronSourceBannerPosition.BOTTOM;
 		}
 
 		public override void SetConsent( bool consented )
 		{
+			IronSource.Agent.setConsent(consented);
 		}
 
         public override void LoadBanner()
         {
+			IronSource.Agent.loadBanner(IronSourceBannerSize.BANNER, m_bannerPosition);
         }
 
 		public override void DestroyBanner()
 		{
+			IronSource.Agent.destroyBanner();
         }
 
 
         #region Event Handlers
         /// <summary>
-        /// These handlers take no arguments and only forward to the matching base class callbacks.
+        /// These handlers only forward to the matching base class callbacks.
         /// </summary>
         private void InterstitialReadyEvent()
 		{
@@ -145,6 +188,11 @@ namespace Core.Ads
 		private void RewardedVideoEndEvent()
 		{
 			OnRewardedVideoAdEnded();
+		}
+
+		private void RewardedVideoAdRewardedEvent( IronSourcePlacement placement )
+		{
+			OnRewardedVideoAdRewarded();
 		}
 
 		private void RewardedVideoAvailabilityChangedEvent( bool available )

@@ -48,5 +48,25 @@ namespace UnityEngine
         {
             return (int)Math.Ceiling(value);
         }
+
+        public static float Atan2(float y, float x)
+        {
+            return (float)Math.Atan2(y, x);
+        }
+
+        // The shortest difference from current to target in degrees, between -180 and 180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) % 360f;
+            if (delta > 180f)
+            {
+                delta -= 360f;
+            }
+            else if (delta < -180f)
+            {
+                delta += 360f;
+            }
+            return delta;
+        }
     }
 }

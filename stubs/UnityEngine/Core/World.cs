@@ -25,7 +25,12 @@ namespace UnityEngine
             }
             try
             {
-                method.Invoke(behaviour, args.Length == 0 ? null : args);
+                // A message written as an IEnumerator (such as Start) runs as a coroutine.
+                IEnumerator routine = method.Invoke(behaviour, args.Length == 0 ? null : args) as IEnumerator;
+                if (routine != null && behaviour is MonoBehaviour)
+                {
+                    StartCoroutine((MonoBehaviour)behaviour, routine);
+                }
             }
             catch (TargetInvocationException e)
             {

@@ -45,8 +45,8 @@ namespace UnityEngine
 
         public byte[] EncodeToJPG()
         {
-            // No pixels, so nothing is encoded.
-            return new byte[0];
+            // No pixels: a JPEG of its frame header alone (start, baseline frame with the size, end).
+            return new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0x00, 0x0B, 0x08, (byte)(m_height >> 8), (byte)m_height, (byte)(m_width >> 8), (byte)m_width, 0x01, 0x01, 0x11, 0x00, 0xFF, 0xD9 };
         }
     }
 

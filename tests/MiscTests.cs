@@ -1,0 +1,258 @@
+#define CANDIDATE_DEBUG
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using ArabicSupport;
+using Core.AssetDownload;
+using Evrario;
+using Evrario.Utils;
+using LanneVik;
+using UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Utils_Project;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The first commit's parts that no screen reaches, each through a direct call.
+/// </summary>
+public class MiscTests : GameTest
+{
+    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
+
+    private class Receiver : PostcardServer.IDelegate, UpgradesServer.IDelegate
+    {
+        public List<string> postcards = new List<string>();
+        public List<string> upgrades = new List<string>();
+
+        public void GetPostcardsSuccess(ResponseObjectHandler objHandler)
+        {
+            postcards.Add(objHandler.GetHitFromIndex<PostcardData>(0).objectID);
+        }
+
+        public void GetPostcardsFail(Hashtable error)
+        {
+        }
+
+        public void GotUpgrades(EvrarioUpgrade[] upgrades, bool cached)
+        {
+            this.upgrades.Add(string.Join(",", upgrades.Select(upgrade => upgrade.clientID)) + (cached ? " cached" : " live"));
+        }
+    }
+
+    public MiscTests()
+    {
+        m_backend.Start();
+    }
+
+    private void BootAgainstBackend()
+    {
+        EngineHost.Reset();
+        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
+        EngineHost.LoadScene("Main");
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void TheShareMomentSnapsToTheNearestCellSharesItsPictureAndClosesOnAnOutsideTap()
+    {
+        Boot();
+        AndroidNativeShare.Shares.Clear();
+        PopupShareMoment popup = PopupShareMoment.ShowPopup(120, "https://hoopsmash.example/share");
+        Assert.Equal("120", popup.GetComponentsInChildren<ShareCell>()[1].GetComponentInChildren<Text>().text);
+
+        // Dragged 500 left: the second cell (600 wide, 40 apart) is nearer.
+        Transform content = popup.transform.Find("ScrollView/Viewport/Content");
+        content.localPosition = new Vector3(-500f, 0f, 0f);
+        popup.GetComponentInChildren<ShareMomentScrollView>().OnEndDrag();
+        for (int i = 0; i < 15; i++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.Equal(-640f, content.localPosition.x);
+
+        popup.transform.Find("SendButton").GetComponent<Button>().onClick.Invoke();
+        RunUntil(() => popup == null);
+        Assert.Equal(new[] { "https://hoopsmash.example/share [image 600x900]" }, AndroidNativeShare.Shares);
+
+        popup = PopupShareMoment.ShowPopup(5, "link");
+        popup.transform.Find("OutsideButton").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Frame();
+        Assert.True(popup == null);
+    }
+
+    [Fact]
+    public void PostcardsAndUpgradesComeFromTheBackendAndACachedAnswerIsMarkedCached()
+    {
+        BootAgainstBackend();
+        Receiver receiver = new Receiver();
+        new PostcardServer(receiver).GetPostcards();
+        UpgradesServer upgradesServer = new UpgradesServer(receiver);
+        upgradesServer.RequestUpgrades();
+        RunUntil(() => receiver.postcards.Count == 1 && receiver.upgrades.Count == 1);
+
+        upgradesServer.RequestUpgrades();
+        RunUntil(() => receiver.upgrades.Count == 3);
+        Assert.Equal("postcard_welcome", receiver.postcards[0]);
+        Assert.Equal(new[] { "shield,combo live", "shield,combo cached", "shield,combo live" }, receiver.upgrades);
+    }
+
+    [Fact]
+    public void SavedAnalyticsPagesAreSentWhenTheGameSettingsArriveAndThenDeleted()
+    {
+        AnalyticLocalStorage storage = new AnalyticLocalStorage();
+        storage.Init();
+        storage.SaveEvents(new ArrayList { "boot" });
+        storage.SaveEvents(new ArrayList { "level_start", "level_end" });
+        string secondPage = Path.Combine(m_dataPath, "cached_analytics_1");
+        Assert.True(File.Exists(secondPage));
+
+        // A page that is gone is skipped.
+        File.Delete(Path.Combine(m_dataPath, "cached_analytics_0"));
+        BootAgainstBackend();
+        RunUntil(() => m_backend.AnalyticsEvents.Count == 2);
+        EvrarioEvents.GameSettingsUpdated -= storage.GotUserID;
+
+        Assert.Equal(new[] { "level_start", "level_end" }, m_backend.AnalyticsEvents.Select(e => (string)e));
+        Assert.False(File.Exists(secondPage));
+    }
+
+    [Fact]
+    public void AssetsAndBundlesAreDownloadedKeptPerUrlAndVersionAndDeleted()
+    {
+        BootAgainstBackend();
+        AssetDownloadManager manager = AssetDownloadManager.Instance;
+        string url = m_backend.Url + "/bundles/postcards";
+        List<string> results = new List<string>();
+        Object asset = null;
+        manager.FetchAsset(url, "POSTCARD", 10f, "Postcard", (u, loaded) => asset = loaded, u => results.Add("error"));
+        RunUntil(() => asset != null);
+
+        // Another button reports its ID and leaves the postcard open; continue closes it with none.
+        Postcard postcard = Object.Instantiate((GameObject)asset).GetComponent<Postcard>();
+        postcard.Init(url, (u, button) => results.Add(button ?? "continue"));
+        postcard.transform.Find("ShareButton").GetComponent<Button>().onClick.Invoke();
+        postcard.transform.Find("ContinueButton").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Frame();
+        Assert.True(postcard == null);
+
+        // Kept: the main asset comes at once. A wrong type, an unknown asset, a missing bundle and a missing file fail.
+        manager.FetchAsset(url, "POSTCARD", 10f, "", (u, loaded) => results.Add(loaded.name), null);
+        Action<string, string, string, int> fail = (failUrl, type, name, version) =>
+        {
+            int before = results.Count;
+            manager.FetchAsset(failUrl, type, 10f, name, null, u => results.Add("error"), version);
+            RunUntil(() => results.Count > before);
+        };
+        fail(url, "BANNER", "Postcard", 2);
+        fail(url, "POSTCARD", "Nothing", 3);
+        fail(m_backend.Url + "/bundles/none", "POSTCARD", "Postcard", 1);
+        fail("file:///nonexistent/postcards.json", "POSTCARD", "Postcard", 1);
+        Assert.Equal(new[] { "SHARE", "continue", "Postcard", "error", "error", "error", "error" }, results);
+
+        // Past the time limit the bundle is an error but is kept, so the next fetch has it at once.
+        string fileUrl = new Uri(Path.Combine(AppContext.BaseDirectory, "data", "bundles", "postcards.json")).AbsoluteUri;
+        AssetBundle bundle = null;
+        manager.FetchAssetBundle(fileUrl, 0f, (u, loaded) => bundle = loaded, u => results.Add("late"));
+        RunUntil(() => results.Last() == "late");
+        manager.FetchAssetBundle(fileUrl, 0f, (u, loaded) => bundle = loaded, null);
+        Assert.NotNull(bundle);
+
+        Assert.True(manager.DeleteAssetBundle(url));
+        Assert.True(asset == null);
+        Assert.False(manager.DeleteAssetBundle(url));
+        Assert.True(manager.DeleteAssetBundle(bundle));
+        Assert.False(manager.DeleteAssetBundle(bundle));
+    }
+
+    [Fact]
+    public void TheWorldCaptureGivesABlankTextureOfTheAskedSize()
+    {
+        Boot();
+        RenderCameraWorld capture = RenderCameraWorld.Instance;
+        Camera camera = capture.GetComponent<Camera>();
+        Assert.False(camera.enabled);
+
+        // The 1920 pixel high screen becomes 960: the view is halved.
+        capture.StartCoroutine(capture.SetupCapture(540, 960));
+        Assert.Equal(2.5f, camera.orthographicSize);
+        Texture2D texture = capture.RetrieveTexture();
+        Assert.Equal(new[] { 540, 960 }, new[] { texture.width, texture.height });
+        Assert.Null(camera.targetTexture);
+        Assert.Equal(Camera.main.orthographicSize, camera.orthographicSize);
+    }
+
+    [Fact]
+    public void ArabicIsJoinedAndOrderedRightToLeftWithTashkeelAndDigitsAsAsked()
+    {
+        // Ba, ya, ta: initial, medial and final forms, in reverse; digits stay left to right.
+        Assert.Equal("\u0661\u0662 \uFE96\uFEF4\uFE91", ArabicFixer.Fix("بيت 12"));
+        Assert.Equal("12 \uFE96\uFEF4\uFE91\u064E", ArabicFixer.Fix("بَيت 12", true, false));
+        Assert.Equal("\uFE96\uFEF4\uFE91", ArabicFixer.Fix("بَيت", false, false));
+        Assert.Equal("\uFE8F" + Environment.NewLine + "\uFE96\uFEF4\uFE91", ArabicFixer.Fix("ب\nبيت", false, false));
+
+        // Without rtl a Latin word is kept as it is, after the Arabic run before it.
+        Assert.Equal(" \uFE96\uFEF4\uFE91Hello ", ArabicFixer.Fix("بيت Hello", false));
+    }
+
+    [Fact]
+    public void FilesThreadsTheConsoleFlaresAndAnalyticsDoTheirSmallJobs()
+    {
+        // A name without ".txt" finds the .txt file; a missing file reads as null.
+        string file = Path.Combine(m_dataPath, "notes");
+        Directory.CreateDirectory(m_dataPath);
+        FileUtils.WriteTextFile(file + ".txt", "hello");
+        Assert.Equal("hello" + Environment.NewLine, FileUtils.ReadTextFile(file));
+        Assert.Null(FileUtils.ReadTextFile(Path.Combine(m_dataPath, "missing")));
+
+        object[] value = { 7 };
+        Assert.Equal(7, typeof(Analytics).Assembly.GetType("PrimitiveUtils").GetMethod("GetAndReset").MakeGenericMethod(typeof(int)).Invoke(null, value));
+        Assert.Equal(0, value[0]);
+
+        Application.targetFrameRate = -1;
+        Boot();
+        Assert.Equal(60, Application.targetFrameRate);
+
+        bool ran = false;
+        bool resumed = false;
+        Type threadedTask = typeof(Analytics).Assembly.GetType("WaitForThreadedTask");
+        IEnumerator WaitForTask()
+        {
+            yield return Activator.CreateInstance(threadedTask, (Action)(() => { Thread.Sleep(50); ran = true; }), ThreadPriority.Normal);
+            resumed = ran;
+        }
+        Analytics.Instance.StartCoroutine(WaitForTask());
+        Assert.False(resumed);
+        RunUntil(() => resumed);
+
+        Transform flare = new GameObject("Flare").AddComponent<RotateFlareHolder>().transform;
+        EngineHost.Frame(0.5f);
+        Assert.NotEqual(Quaternion.identity, flare.rotation);
+
+        // A three line console: the fourth line overwrites the first.
+        GameObject consoleObject = new GameObject("Console");
+        consoleObject.SetActive(false);
+        Text text = consoleObject.AddComponent<Text>();
+        MiniDebugConsole console = consoleObject.AddComponent<MiniDebugConsole>();
+        typeof(MiniDebugConsole).GetField("m_text", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, text);
+        typeof(MiniDebugConsole).GetField("m_bufferSize", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, 3);
+        consoleObject.SetActive(true);
+        foreach (string line in new[] { "a", "b", "c" })
+        {
+            MiniDebugConsole.Log(line);
+        }
+        MiniDebugConsole.Log("d", MiniDebugConsole.DebugColor.red);
+        Assert.Equal(new[] { "2>b", "3>c", "4><color=red>d</color>" }, text.text.Split('\n').OrderBy(line => line));
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        m_backend.Stop();
+    }
+}
