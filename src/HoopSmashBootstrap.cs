@@ -49,10 +49,9 @@ public class HoopSmashBootstrap : Bootstrap
         HoopSmashSaveManager.Instance.Touch();
     }
 
-    // Not in use
     protected override void InitProductManager()
     {
-
+        MonoSingleton<Evrario.Market.ProductManager>.Instance.RegisterProducts(new HoopSmashProducts());
     }
     
     private void InitQuestSystem()
@@ -93,6 +92,7 @@ public class HoopSmashBootstrap : Bootstrap
 
     private void InitAudioManager()
     {
+        MonoSingleton<AudioManager>.Instance.Touch();
     }
 
     protected override void Awake()

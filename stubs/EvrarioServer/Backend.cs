@@ -17,7 +17,7 @@ namespace EvrarioServer
     /// document types sent as hits and as helpers; every other data/*.json file holds documents.
     /// GET bundles/NAME sends the file data/bundles/NAME.json.
     /// </summary>
-    public class Backend : IDisposable
+    public partial class Backend : IDisposable
     {
         private const string BUNDLES = "bundles/";
 
@@ -230,6 +230,14 @@ namespace EvrarioServer
                 foreach (JToken analyticsEvent in request["args"]?["events"] as JArray ?? new JArray())
                 {
                     m_analyticsEvents.Add(analyticsEvent.DeepClone());
+                }
+            }
+            else if (AnswerShop(endpoint, request, hits, helpers, out JObject refused) || AnswerConsent(endpoint, request, hits, helpers, out refused))
+            {
+                if (refused != null)
+                {
+                    status = (int)refused["code"];
+                    return refused;
                 }
             }
             else if (m_endpoints[endpoint] is JObject route)
