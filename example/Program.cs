@@ -41,6 +41,8 @@ public static class Program
             switch (words[0])
             {
                 case "quit":
+                    // The player ends the game as it quits: every object is destroyed.
+                    EngineHost.Reset();
                     backend.Stop();
                     return;
                 case "tap":

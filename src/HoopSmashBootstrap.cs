@@ -1,5 +1,7 @@
+using System.Collections;
 using UnityEngine;
 using Core.Utils;
+using Core.GDPR;
 using Core;
 using Core.Audio;
 using Core.Ads;
@@ -9,6 +11,7 @@ using UI;
 public class HoopSmashBootstrap : Bootstrap
 {
     private const string LAST_DAY_PLAYED = "LAST_DAY_PLAYED";
+    private const string GDPR_DATA = "GDPR/GDPRData";
 
     [SerializeField]
     private GameObject m_audioManager;
@@ -123,15 +126,47 @@ public class HoopSmashBootstrap : Bootstrap
         MonoSingleton<AudioManager>.Instance.Play(AudioClips.BGM, 1);
         
 
-        CrossPromotionInterstitialPopup.TryShowBootPromotionInterstitial();
+        StartCoroutine(ShowGDPRPopup());
 
         CheckNumberOfDaysPlayed();
 
-        // Set the RateApp popup Logic
-        MonoSingleton<RateAppManager>.Instance.SetPopupScreen(ScreenID.START_SCREEN);
-
         MonoSingleton<HoopSmashThemeUtils>.Instance.Touch();
         MonoSingleton<Analytics>.Instance.Touch();
+    }
+
+    /// <summary>
+    /// Once the settings are in, shows the consent notice while no answer is saved for its version;
+    /// the boot goes on when it closes.
+    /// </summary>
+    private IEnumerator ShowGDPRPopup()
+    {
+        while (!HoopSmashGameSettingsManager.Instance.HasSettings())
+        {
+            HoopSmashGameSettingsManager.Instance.GetGameSettings();
+            yield return null;
+        }
+
+        GDPRData data = Resources.Load<GDPRData>(GDPR_DATA);
+        if (SaveDataManager.GetLong("time_agreed_" + data.version, 0) == 0)
+        {
+            PopUpGDPR popup = PopupBase.ShowPopup<PopUpGDPR>(PopUpGDPR.PREFAB_NAME);
+            popup.SetCallback(result => ContinueBoot(data));
+            popup.Configure(data);
+        }
+        else
+        {
+            ContinueBoot(data);
+        }
+    }
+
+    private void ContinueBoot(GDPRData data)
+    {
+        MonoSingleton<AdsManager>.Instance.SetConsent(SaveDataManager.GetBool("agreed_" + data.version, false));
+
+        CrossPromotionInterstitialPopup.TryShowBootPromotionInterstitial();
+
+        // Set the RateApp popup Logic
+        MonoSingleton<RateAppManager>.Instance.SetPopupScreen(ScreenID.START_SCREEN);
     }
 
     /// <summary>

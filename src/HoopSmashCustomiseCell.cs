@@ -61,6 +61,7 @@ public class HoopSmashCustomiseCell : BaseBehaviour
     {
         m_cellData = data;
         m_pressedCallback = pressedCallback;
+        name = data.itemAccessor.clientID;
         Refresh();
     }
 

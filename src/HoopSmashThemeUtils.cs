@@ -23,6 +23,13 @@ public class HoopSmashThemeUtils : MonoSingleton<HoopSmashThemeUtils>
 	{
 		LoadUsedThemes();
 		SetDefaults();
+		GameEvents.StartPressed += GameStartedThemeCheck;
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		GameEvents.StartPressed -= GameStartedThemeCheck;
 	}
 
 	/// <summary>
@@ -78,12 +85,9 @@ public class HoopSmashThemeUtils : MonoSingleton<HoopSmashThemeUtils>
 		}
 	}
 	
-	/// <summary>
-	/// Only broadcasts the currently equipped ball; clientID is not used.
-	/// </summary>
 	public void EquipItem(string clientID)
 	{
-		UIEvents.SendItemEquipped(GetCurrentlyEquippedBall());
+		EquipItem(MonoSingleton<InventoryItemThemeManager>.Instance.GetItemInformation(clientID));
 	}
 	
 	public void UnlockTheme()

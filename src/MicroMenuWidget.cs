@@ -235,6 +235,8 @@ public class MicroMenuWidget : BaseBehaviour
             PopupBase.ShowPopup<PopupNoConnection>(POPUP_NO_CONNECTION);
             return;
         }
+
+        MonoSingleton<Evrario.Market.ProductManager>.Instance.BuyNoAds((product, result) => UpdateNoAdsButton());
     }
 
     public void OnBallsPressed()
@@ -373,6 +375,6 @@ public class MicroMenuWidget : BaseBehaviour
 
     private void UpdateNoAdsButton()
     {
-
+        m_buttonNoAds.gameObject.SetActive(!MonoSingleton<Evrario.Market.ProductManager>.Instance.HasPurchasedNoAds());
     }
 }

@@ -1,13 +1,18 @@
 using System.Collections.Generic;
+using Core;
+using Core.Utils;
 using LanneVik;
 
 namespace Evrario
 {
     /// <summary>
-    /// The cross-promotion ads of one screen location, with that location's settings.
+    /// The cross-promotion ads of one screen location, with that location's settings. Its custom
+    /// setting "min_boots" (default 1) is the boot from which it can show.
     /// </summary>
     public class CrossPromotionLocation
     {
+        private const string MIN_BOOTS = "min_boots";
+
         private string m_location;
         private CrossPromotionLocationInfo m_info;
         private List<CrossPromotionAd> m_ads;
@@ -31,13 +36,35 @@ namespace Evrario
             m_ads.Clear();
         }
 
+        /// <summary>
+        /// Puts the ads in their ad_index order.
+        /// </summary>
         public void Init()
         {
+            m_ads.Sort((a, b) => a.adIndex.CompareTo(b.adIndex));
         }
 
         public bool CanShow()
         {
-            return false;
+            return m_ads.Count > 0 && MonoSingleton<UseStatsManager>.Instance.GetNumberOfBoots() >= m_info.GetIntParam(MIN_BOOTS, 1);
+        }
+
+        /// <summary>
+        /// The least shown ad (the first in ad_index order among equals), counted as shown.
+        /// </summary>
+        public CrossPromotionAd ShowNextAd()
+        {
+            CrossPromotionAd next = m_ads[0];
+            for (int i = 1; i < m_ads.Count; i++)
+            {
+                if (m_cache.GetTimesShown(m_ads[i]) < m_cache.GetTimesShown(next))
+                {
+                    next = m_ads[i];
+                }
+            }
+
+            m_cache.AddShown(next);
+            return next;
         }
     }
 }

@@ -482,6 +482,18 @@ namespace Evrario
             }
         }
 
+        /// <summary>
+        /// A send allowed while the network was lost goes out once it is back.
+        /// </summary>
+        protected override void Update()
+        {
+            base.Update();
+            if (m_canSendToServer && !Server.Instance.NetworkLoss)
+            {
+                RequestSendToServer();
+            }
+        }
+
         private bool TimeOut()
         {
             long currentTime = Date.GetEpochTimeMills();
@@ -517,6 +529,9 @@ namespace Evrario
 			MutationHistoryData mutationHistoryData = objHandler.GetHit<MutationHistoryData>(key);
             int checkIndex = mutationHistoryData.currentMutationIndex;
             ClearQueue(checkIndex);
+            // The answer carries the bank and inventory with those mutations applied.
+            MonoSingleton<Evrario.Market.BankManager>.Instance.SetBank(objHandler.GetHelperObject<Bank>());
+            MonoSingleton<Evrario.Market.InventoryItemManager>.Instance.SetInventory(objHandler.GetHelperObject<Inventory>(), true);
             RequestSendToServer();
         }
     }

@@ -8,6 +8,9 @@ namespace LanneVik
     {
         public string code;
         public string clientID;
+        public string category;
+        public string group;
+        public string rarity;
         public float prizeChance;
 
         protected override void AddMappings()
@@ -15,6 +18,9 @@ namespace LanneVik
             base.AddMappings();
             AddMapping("code", () => code);
             AddMapping("client_id", () => clientID);
+            AddMapping("category", () => category);
+            AddMapping("group", () => group);
+            AddMapping("rarity", () => rarity);
             AddMapping("prize_chance", () => prizeChance);
         }
     }

@@ -232,7 +232,8 @@ namespace EvrarioServer
                     m_analyticsEvents.Add(analyticsEvent.DeepClone());
                 }
             }
-            else if (AnswerShop(endpoint, request, hits, helpers, out JObject refused) || AnswerConsent(endpoint, request, hits, helpers, out refused))
+            else if (AnswerShop(endpoint, request, hits, helpers, out JObject refused) || AnswerConsent(endpoint, request, hits, helpers, out refused)
+                || AnswerQuests(endpoint, request, hits, helpers, out refused))
             {
                 if (refused != null)
                 {

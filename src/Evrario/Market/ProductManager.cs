@@ -71,6 +71,8 @@ namespace Evrario.Market
 
       m_products = new Products();
 
+      MonoSingleton<InventoryItemManager>.Instance.Touch();
+
       GetServerProducts( 0 );
 
       Evrario.Utils.EvrarioEvents.NewPlayer += HandleNewPlayer;
@@ -144,6 +146,10 @@ namespace Evrario.Market
           m_evrarioProducts.Add( evrarioProduct );
         }
       }
+
+      List<string> storeProductCodes = new List<string>( restorableProductCodes.Concat( consumableProductCodes ).Concat( subscriptionProductCodes ) );
+      List<string> storeCodes = AppStore.Billing.FetchProducts( storeProductCodes );
+      m_storeVerifiedProducts = m_evrarioProducts.FindAll( ( Product item ) => storeCodes.Contains( item.code ) );
 
       AddAllRestoreDataToClientInventory();
 
@@ -316,7 +322,28 @@ namespace Evrario.Market
       if( verifiedProduct != null )
       {
         m_purchaseInProgress = product;
+        AppStore.Billing.Purchase( product.code, HandleAppStorePurchased, OnAppStorePurchasedFailed );
       }
+    }
+
+    /// <summary>
+    /// A paid receipt is saved as a restore, its items given until the backend answers, and sent.
+    /// </summary>
+    void HandleAppStorePurchased( string receipt )
+    {
+      Product product = m_purchaseInProgress;
+      ProductData data = new ProductData();
+      data.productDefID = product.code;
+      data.receipt = receipt;
+      data.subscription = product.productType == "subscription";
+
+      m_productsToRestore = m_productsToRestore ?? new RestoreProductsData();
+      m_productsToRestore.products.Add( data );
+      PlayerPrefs.SetString( RESTORE_PREFS_KEY, JsonUtility.ToJson( m_productsToRestore ) );
+      MonoSingleton<InventoryItemManager>.Instance.AddProductSideEffectsToPlayerInventory( product );
+
+      m_purchaseInProgress = null;
+      TryToRestoreSavedRestores();
     }
 
     void BuySoftCurrencyProductInternal( Product product )

@@ -129,6 +129,14 @@ namespace UI.Popups
             m_textOkStartColor = m_textOk.color;
         }
 
+        /// <summary>
+        /// Called with 0 when the popup closes, agreed or declined.
+        /// </summary>
+        public void SetCallback(System.Action<int> callback)
+        {
+            m_callback = callback;
+        }
+
         // Configure the UI with the GDPR info
         public void Configure(GDPRData data)
         {
@@ -256,7 +264,7 @@ namespace UI.Popups
             else
             {
                 // Declining closes the popup at once and skips the withdraw view.
-                Close();
+                ClosePopup();
             }
         }
 
