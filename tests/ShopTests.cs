@@ -42,7 +42,7 @@ public class ShopTests : GameTest
         BootAgainstBackend();
         SaveDataManager.SetBool(BucketXP.HAS_SEEN_FTUE, true);
         BootAgainstBackend();
-        RunUntil(() => ProductManager.Instance.HasProducts() && InventoryItemManager.Instance.GetInventoryItem("ball_peelsphere") != null
+        RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings() && ProductManager.Instance.HasProducts() && InventoryItemManager.Instance.GetInventoryItem("ball_peelsphere") != null
             && InventoryItemManager.Instance.GetInventoryItemBalance("ball_peelsphere") > 0);
     }
 
