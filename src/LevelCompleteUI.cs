@@ -2,9 +2,17 @@ using UnityEngine;
 using Core.Utils;
 using Core.Ads;
 using Core.Audio;
+using Core.XP;
+using System.Collections;
 
 public class LevelCompleteUI : UI.Screen
 {
+    [SerializeField]
+    private XPBar m_xpBar = null;
+
+    [SerializeField]
+    private UI.FillXPBarButton m_fillXPBarButton = null;
+
     protected override void Start()
     {
         base.Start();
@@ -18,9 +26,32 @@ public class LevelCompleteUI : UI.Screen
         
         SetChallengeComplete();
 
+        StartCoroutine(GiveLevelXP());
     }
 
+    /// <summary>
+    /// The level's score is given as XP once the bar has subscribed (its Start runs after this
+    /// one); the fill button decides on the XP from before the award.
+    /// </summary>
+    private IEnumerator GiveLevelXP()
+    {
+        yield return null;
+
+        int xp = MonoSingleton<ScoreManager>.Instance.GetAndResetScoreThisLevel();
+        m_fillXPBarButton.Config(xp);
+        MonoSingleton<XPManager>.Instance.GiveXP(xp);
+    }
+
+    /// <summary>
+    /// A bar still filling jumps to its end first; after a level up the next level starts once
+    /// the reward screen closes.
+    /// </summary>
     public void OnNextLevelPressed()
+    {
+        m_xpBar.InterruptBar(NextLevel);
+    }
+
+    private void NextLevel()
     {
         
         XRHandler.InterstitialCounter ++;

@@ -35,6 +35,18 @@ public class MissionEvents
     }
 
     /// <summary>
+    /// Quests received (cached or live) event
+    /// </summary>
+    public static event MissionEvent QuestSystemInitialized;
+    public static void SendQuestSystemInitializedEvent()
+    {
+        if (MissionEvents.QuestSystemInitialized != null)
+        {
+            MissionEvents.QuestSystemInitialized();
+        }
+    }
+
+    /// <summary>
     /// Mission Rewarded event
     /// </summary>
     public static event MissionIntEvent MissionRewarded;

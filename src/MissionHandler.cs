@@ -1,4 +1,5 @@
 using Evrario.Events;
+using Evrario;
 using UnityEngine;
 using Core.Utils;
 
@@ -35,10 +36,15 @@ public class MissionHandler : BaseBehaviour
     protected override void OnEnable()
     {
         base.OnEnable();
+        // Quests that came in before the handler was enabled are shown at once, later ones by the
+        // event.
+        MissionEvents.QuestSystemInitialized += QuestSystemInitialized;
+        Init();
     }
 
     protected override void OnDisable()
     {
+        MissionEvents.QuestSystemInitialized -= QuestSystemInitialized;
         // The widget is destroyed on disable and the reference cleared.
         if (m_widget != null)
         {
@@ -61,8 +67,26 @@ public class MissionHandler : BaseBehaviour
         GetCurrentQuest();
     }
 
+    /// <summary>
+    /// Shows the current quest once the quests are in, unless a widget is already shown.
+    /// </summary>
     private void GetCurrentQuest()
     {
+        if (m_widget == null && QuestSystemEvrario.GetNumQuests() > 0)
+        {
+            CreateWidget(m_overrideParentTransform == null ? transform : m_overrideParentTransform);
+        }
+    }
+
+    /// <summary>
+    /// Past the last quest the list starts again.
+    /// </summary>
+    private void CreateWidget(Transform parent)
+    {
+        int numQuests = QuestSystemEvrario.GetNumQuests();
+        int index = ShouldQuestsBeRandom() ? Random.Range(0, numQuests) : GetCurrentMissionIndex() % numQuests;
+        m_widget = MissionWidget.CreateMissionWidget(parent);
+        m_widget.Config(QuestSystemEvrario.GetQuest(index));
     }
 
     #region missions
@@ -96,14 +120,16 @@ public class MissionHandler : BaseBehaviour
 
     int IncreaseCurrentMissionIndex()
     {
-        int currentQuestIndex = GetCurrentMissionIndex();
-
+        int currentQuestIndex = GetCurrentMissionIndex() + 1;
+        SaveDataManager.SetInt("current_quest_index", currentQuestIndex);
         return currentQuestIndex;
     }
 
     private void SwapMission()
     {
-        // With m_waitForOutro the parent is resolved only after the outro ends; the widget
+        IncreaseCurrentMissionIndex();
+
+        // With m_waitForOutro the next widget is made only after the outro ends; the old widget
         // destroys itself right after that callback. Without an override the handler's own
         // transform is the parent.
         if (m_waitForOutro)
@@ -111,12 +137,14 @@ public class MissionHandler : BaseBehaviour
             m_widget.DoOutroAnimation(()=>
             {
                 Transform parent = m_overrideParentTransform == null ? transform : m_overrideParentTransform;
+                CreateWidget(parent);
             });
         }
         else
         {
             m_widget.DoOutroAnimation();
             Transform parent = m_overrideParentTransform == null ? transform : m_overrideParentTransform;
+            CreateWidget(parent);
         }
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Core.Utils;
+using Core.Localisation;
 using UI;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -20,6 +21,9 @@ public class MissionWidget : BaseBehaviour
     private const string    ANIM_INTRO                 = "Intro";
     private const string    ANIM_OUTRO                 = "Outro";
     private const string    ANIM_COMPLETE              = "Complete";
+
+    private const string    TEXT_PROGRESS              = "Mission.Progress";
+    private const string    TEXT_REWARD                = "Mission.Reward";
 
     private UIAnimator      m_uiAnimator;
 
@@ -57,6 +61,7 @@ public class MissionWidget : BaseBehaviour
     protected override void Awake()
     {
         base.Awake();
+        m_uiAnimator = GetComponent<UIAnimator>();
     }
     protected override void OnDestroy()
     {
@@ -88,6 +93,17 @@ public class MissionWidget : BaseBehaviour
     #endregion // Analytics
 
     #region Mission
+
+    /// <summary>
+    /// Shows the quest; no progress is counted yet, so it shows none of its goal done.
+    /// </summary>
+    public void Config(LanneVik.Quest quest)
+    {
+        m_descText.text = string.Format(TextManager.Get(quest.description), quest.goal);
+        m_progressText.text = string.Format(TextManager.Get(TEXT_PROGRESS), 0, quest.goal);
+        m_rewardText.text = string.Format(TextManager.Get(TEXT_REWARD), quest.reward);
+        DoIntroAnimation();
+    }
 
     public void PressedSwapButton()
     {

@@ -18,8 +18,25 @@ public class XPDebugPage : dradenoDebugPage
     {
     }
 
+    /// <summary>
+    /// Gives the player every item that the XP levels can award.
+    /// </summary>
     public void UnlockAllItems()
     {
+        XPManager xpManager = MonoSingleton<XPManager>.Instance;
+        foreach (LanneVik.GameSettings.XPLevelSettings levelSettings in MonoSingleton<Evrario.GameSettingsManager>.Instance.GetGameSettings().xpSystemSettings.xpLevelSettings)
+        {
+            foreach (LanneVik.GameSettings.CategoryChance categoryChance in levelSettings.categoryChance)
+            {
+                foreach (LanneVik.InventoryItem item in xpManager.GetAllInventoryItemsForReward(categoryChance.category))
+                {
+                    if (xpManager.HasUnlockedThisItem(item) == false)
+                    {
+                        MonoSingleton<Evrario.MutationHistoryManager>.Instance.DoInventoryTransaction(item.code, 1);
+                    }
+                }
+            }
+        }
     }
 
     public void GiveXP()

@@ -6,5 +6,21 @@ namespace LanneVik
     [Serializable]
     public class Quest : ServerObjectDocument
     {
+        /// <summary>
+        /// A localisation key whose text takes the goal as {0}.
+        /// </summary>
+        public string description;
+
+        public int goal;
+
+        public int reward;
+
+        protected override void AddMappings()
+        {
+            base.AddMappings();
+            AddMapping("description", () => description);
+            AddMapping("goal", () => goal);
+            AddMapping("reward", () => reward);
+        }
     }
 }

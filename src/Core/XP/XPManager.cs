@@ -29,7 +29,7 @@ namespace Core.XP
 		
 		protected override void OnDestroy()
 		{
-			base.Start();
+			base.OnDestroy();
 			
 			Evrario.Utils.EvrarioEvents.GameSettingsUpdated -= HandleRecievedGameSettings;
 		}
@@ -268,6 +268,11 @@ namespace Core.XP
 				//Level has a client ID override set.
 				if(!string.IsNullOrEmpty(inventoryClientID))
 				{
+					InventoryItem overrideItem = Evrario.Market.InventoryItemManager.Instance.GetInventoryItemWithClientID(inventoryClientID);
+					if(overrideItem != null && HasUnlockedThisItem(overrideItem) == false)
+					{
+						return overrideItem;
+					}
 				}
 			}
 			
@@ -389,6 +394,7 @@ namespace Core.XP
 				string category = levelSettings.categoryChance[j].category;
 				
 				List<InventoryItem> categoryItems = GetAllInventoryItemsForReward(category);
+				numberOfItemsLeft += categoryItems.FindAll(item => HasUnlockedThisItem(item) == false).Count;
 			}
 			
 			return numberOfItemsLeft;
@@ -467,12 +473,14 @@ namespace Core.XP
 		public bool HasUnlockedThisItem(InventoryItem item)
 		{
 			InventoryItemAccessor accessor = InventoryItemThemeManager.Instance.GetItemInformation(item);
-			return true;
+			// Owned, or the default (equipped) item of its category.
+			return (accessor != null && accessor.isDefault) || Evrario.Market.InventoryItemManager.Instance.GetPlayerOwnsInventoryItem(item);
 		}
 		
 		public bool HasUnlockedThisItem(string clientID)
 		{
-			return false;
+			InventoryItem item = Evrario.Market.InventoryItemManager.Instance.GetInventoryItemWithClientID(clientID);
+			return item != null && HasUnlockedThisItem(item);
 		}
 		
 		private int GetPercentForCategory(string cat)
@@ -551,9 +559,9 @@ namespace Core.XP
 	
 		private List<InventoryItem> GetAllInventoryItemsOfCategory(string category, System.Func<string, bool> exclusionOperation)
 		{
-			List<InventoryItem> items = new List<InventoryItem>();
+			List<InventoryItem> items = Evrario.Market.InventoryItemManager.Instance.GetInventoryItemsOfCategory(category);
 			
-			return items;
+			return items.FindAll(item => exclusionOperation(item.group) == false);
 		}
 		
 		private bool IsGroupIDExcludedFromCustomisation(string groupID)
@@ -607,12 +615,14 @@ namespace Core.XP
 		
 		public List<InventoryItem> GetGiveAwayItems(string category)
 		{
-			return new List<InventoryItem>();
+			// Giveaways are the category's items in the giveaway group.
+			string giveAwayID = GetGiveAwayID();
+			return Evrario.Market.InventoryItemManager.Instance.GetInventoryItemsOfCategory(category).FindAll(item => item.group == giveAwayID);
 		}
 		
 		public List<InventoryItem> GetUnownedGiveAwayItems(string category)
 		{
-			return new List<InventoryItem>();
+			return GetGiveAwayItems(category).FindAll(item => HasUnlockedThisItem(item) == false);
 		}
 		
 		public List<InventoryItem> GetAvailableAndUnlockedItemsForCustomisation(string category)
@@ -640,12 +650,16 @@ namespace Core.XP
 		
 		public InventoryItem GetRateUsGiveAway()
 		{
-			return null;
+			return Evrario.Market.InventoryItemManager.Instance.GetInventoryItemWithClientID(GetRateUsGiveAwayItem());
 		}
 		
 		public int GetNumOfItemsInRarityLeftToUnlock(string[] rarity)
 		{
 			int numberOfItemsLeft = 0;
+			for(int i = 0; i < rarity.Length; i++)
+			{
+				numberOfItemsLeft += Evrario.Market.InventoryItemManager.Instance.GetInventoryItemsOfRarity(rarity[i]).FindAll(item => HasUnlockedThisItem(item) == false).Count;
+			}
 			
 			return numberOfItemsLeft;
 		}
@@ -655,6 +669,7 @@ namespace Core.XP
 			List<InventoryItem> items = new List<InventoryItem>();
 			for(int i = 0; i < rarity.Length; i++)
 			{
+				items.AddRange(Evrario.Market.InventoryItemManager.Instance.GetInventoryItemsOfRarity(rarity[i]));
 			}
 			return GetItemToUnlockFromList(items);
 		}

@@ -60,6 +60,11 @@ namespace Evrario.Market
             return m_items.FindAll(item => item.category == category);
         }
 
+        public List<InventoryItem> GetInventoryItemsOfRarity(string rarity)
+        {
+            return m_items.FindAll(item => item.rarity == rarity);
+        }
+
         public int GetInventoryItemBalance(string code)
         {
             int balance;
