@@ -167,11 +167,11 @@ public class LevelManager : MonoSingleton<LevelManager>
     }
 
     /// <summary>
-    /// Marks the given level complete, so the next one becomes the current level.
+    /// Makes the given level (zero based) the current one: the next level once one is complete.
     /// </summary>
     public void SetLevelComplete(int level)
     {
-        m_level = level + 1;
+        m_level = level;
         SaveDataManager.SetInt(CURRENT_LEVEL_KEY, m_level);
     }
 
@@ -214,7 +214,7 @@ public class LevelManager : MonoSingleton<LevelManager>
             return;
         }
 
-        SetLevelComplete(m_level);
+        SetLevelComplete(m_level + 1);
         GameEvents.SendLevelCompleteEvent();
         HoopSmashScreenManager.PushScreen(HoopSmashScreenManager.Screen.LEVEL_COMPLETE);
     }

@@ -110,7 +110,7 @@ public class GameplayTests : GameTest
         Assert.Equal("1443434430", Rings());
 
         // Level 2 weighs easy 0.8 and medium 0.2: no hard chunk, so no one-segment hoop.
-        LevelManager.Instance.SetLevelComplete(0);
+        LevelManager.Instance.SetLevelComplete(1);
         LevelManager.Instance.PlayAgain();
         EngineHost.Frame();
         string level2 = Rings();
@@ -120,7 +120,7 @@ public class GameplayTests : GameTest
         EngineHost.Frame();
         Assert.Equal(level2, Rings());
 
-        LevelManager.Instance.SetLevelComplete(4);
+        LevelManager.Instance.SetLevelComplete(5);
         LevelManager.Instance.PlayAgain();
         Assert.Equal(21, RingSpawner.Instance.GetRingsLeft());
     }
@@ -149,7 +149,7 @@ public class GameplayTests : GameTest
     public void TheScoreIsTheComboSumTimesTheLevelMultiplierRoundedUp()
     {
         BootAgainstBackend();
-        LevelManager.Instance.SetLevelComplete(1);
+        LevelManager.Instance.SetLevelComplete(2);
 
         // Level 3 with multiplier 1.5 gives 4.5 a ring: combo 1 adds 5, combo 2 adds 4.5 * 3.
         ScoreManager.Instance.AddToScore(1);
