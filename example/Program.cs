@@ -14,8 +14,10 @@ public static class Program
     public static void Main(string[] args)
     {
         // The backend stand-in runs beside the game, on the port of the game's server setting.
-        // When that port is taken, the backend already listening there is used.
+        // Its players are kept beside the save data; when that port is taken, the backend already
+        // listening there is used.
         EvrarioServer.Backend backend = new EvrarioServer.Backend();
+        backend.StateFile = System.IO.Path.Combine(Application.persistentDataPath, "backend_state.json");
         try
         {
             backend.Start(new Uri(Resources.Load<Evrario.ServerSettings>("Settings/Server").url).Port);

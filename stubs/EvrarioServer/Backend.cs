@@ -35,6 +35,12 @@ namespace EvrarioServer
         public string RequiredClientVersion { get; set; }
 
         /// <summary>
+        /// The file that keeps the players' state (players, their bank and inventory, consents)
+        /// across runs; nothing is kept when it is null.
+        /// </summary>
+        public string StateFile { get; set; }
+
+        /// <summary>
         /// A copy of the lines logged so far.
         /// </summary>
         public List<string> Log
@@ -96,6 +102,7 @@ namespace EvrarioServer
 
         public void Start(int port)
         {
+            LoadState();
             Url = "http://127.0.0.1:" + port;
             m_listener = new HttpListener();
             m_listener.Prefixes.Add(Url + "/");
@@ -180,6 +187,7 @@ namespace EvrarioServer
                     method = (string)request["method"] ?? method;
                     playerId = (string)request["player_id"] ?? string.Empty;
                     reply = Answer(endpoint, request, out status);
+                    SaveState();
                 }
 
                 string line = method + " " + endpoint + " player=" + playerId + " -> " + status;
@@ -193,6 +201,36 @@ namespace EvrarioServer
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        private void LoadState()
+        {
+            if (StateFile == null || !File.Exists(StateFile))
+            {
+                return;
+            }
+            JObject state = JObject.Parse(File.ReadAllText(StateFile));
+            m_players.AddRange(state["players"].ToObject<List<JObject>>());
+            m_consents.AddRange(state["consents"].ToObject<List<JObject>>());
+            foreach (JProperty shopPlayer in ((JObject)state["shop_players"]).Properties())
+            {
+                m_shopPlayers[shopPlayer.Name] = (JObject)shopPlayer.Value;
+            }
+        }
+
+        private void SaveState()
+        {
+            if (StateFile == null)
+            {
+                return;
+            }
+            JObject state = new JObject
+            {
+                ["players"] = new JArray(m_players),
+                ["consents"] = new JArray(m_consents),
+                ["shop_players"] = JObject.FromObject(m_shopPlayers)
+            };
+            File.WriteAllText(StateFile, state.ToString());
         }
 
         private void SendBundle(HttpListenerContext context, string endpoint)

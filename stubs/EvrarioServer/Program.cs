@@ -1,4 +1,4 @@
-// Stand-in for the game's backend ("Evrario"): command line host, `dotnet run -- <port>` serves until stdin closes or Ctrl+C.
+// Stand-in for the game's backend ("Evrario"): command line host, `dotnet run -- <port> [state file]` serves until stdin closes or Ctrl+C.
 using System;
 using System.Threading;
 
@@ -24,6 +24,7 @@ namespace EvrarioServer
 
             using (Backend backend = new Backend())
             {
+                backend.StateFile = args.Length > 1 ? args[1] : null;
                 backend.Start(args.Length > 0 ? int.Parse(args[0]) : 5080);
                 Console.WriteLine("Evrario stand-in listening on " + backend.Url);
                 stop.WaitOne();
