@@ -90,6 +90,19 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void WithNoVideoToShowTheUnlockShowsTheToastAndTheBallStaysLocked()
+    {
+        BootToStartScreen();
+        Tap("BallsButton");
+        Tap("LavaBall");
+        EngineHost.Reachability = NetworkReachability.NotReachable;
+        int toasts = AndroidNativeFunctions.Toasts.Count;
+        Tap("WatchVideoButton");
+        Assert.Equal("Ads not available! Try again later!", AndroidNativeFunctions.Toasts.Skip(toasts).Single());
+        Assert.Equal(0, PlayerPrefs.GetInt("LavaBall"));
+    }
+
+    [Fact]
     public void ATrialSkinIsEquippedAndTakenOffAgain()
     {
         BootToStartScreen();

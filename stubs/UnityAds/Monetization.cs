@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Monetization): every placement is a blank ad, ready once initialised.
+// Stand-in for Unity Ads (UnityEngine.Monetization): every placement is a blank ad, ready once initialised while the device is online.
 namespace UnityEngine.Monetization
 {
     public static class Monetization
@@ -17,7 +17,7 @@ namespace UnityEngine.Monetization
 
         public static bool IsReady(string placementId)
         {
-            return s_initialized;
+            return s_initialized && Application.internetReachability != NetworkReachability.NotReachable;
         }
 
         public static PlacementContent GetPlacementContent(string placementId)
