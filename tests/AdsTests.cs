@@ -14,18 +14,6 @@ public class AdsTests : GameTest
 {
     private const string GAMEOVER = HoopSmashGameSettingsManager.INTERSTITAL_GAMEOVER;
 
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public AdsTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     /// <summary>
     /// Boots against the backend and waits for its live settings (a new player gets them twice: at
@@ -37,10 +25,7 @@ public class AdsTests : GameTest
         int updates = 0;
         Action handler = () => updates++;
         EvrarioEvents.GameSettingsUpdated += handler;
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Boot();
         HoopSmashGameSettingsManager.Instance.GetGameSettings();
         RunUntil(() => updates == settingsUpdates);
         EvrarioEvents.GameSettingsUpdated -= handler;

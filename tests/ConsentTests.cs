@@ -12,18 +12,6 @@ using Xunit;
 
 public class ConsentTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public ConsentTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     private class Listener : MenuObserver.IDelegate
     {
@@ -37,10 +25,7 @@ public class ConsentTests : GameTest
 
     private void BootAgainstBackend()
     {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Boot();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
         EngineHost.Frame();
     }

@@ -15,25 +15,10 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class DebugMenuTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public DebugMenuTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     private void BootAgainstBackend()
     {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Boot();
         RunUntil(() => PlayerHandler.Instance.GetPlayerID() != "" && HoopSmashGameSettingsManager.Instance.HasSettings());
     }
 

@@ -12,18 +12,23 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "hoopsmash-test-" + Guid.NewGuid().ToString("N"));
 
+    protected readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
+
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("HOOPSMASH_DATA", m_dataPath);
         EngineHost.Reset();
+        m_backend.Start();
     }
 
     /// <summary>
-    /// Ends the running game (as quitting does) and loads the first scene again on the same save data.
+    /// Ends the running game (as quitting does) and loads the first scene again on the same save data,
+    /// the game's server setting pointing at this test's backend or at the URL given.
     /// </summary>
-    protected void Boot()
+    protected void Boot(string url = null)
     {
         EngineHost.Reset();
+        Resources.Load<Evrario.ServerSettings>("Settings/Server").url = url ?? m_backend.Url;
         EngineHost.LoadScene("Main");
         EngineHost.Frame();
     }
@@ -45,6 +50,7 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         EngineHost.Reset();
+        m_backend.Stop();
         if (Directory.Exists(m_dataPath))
         {
             Directory.Delete(m_dataPath, true);

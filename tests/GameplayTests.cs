@@ -15,25 +15,10 @@ public class GameplayTests : GameTest
     // of spin; before 0.3 seconds every ring after the full-smash one is solid there.
     private const float ALL_SMASHABLE_TIME = 1.85f;
 
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public GameplayTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     private void BootAgainstBackend()
     {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Boot();
         HoopSmashGameSettingsManager.Instance.GetGameSettings();
         RunUntil(() => LevelManager.Instance.GetLevelDataForCurrentLevel() != null && HoopSmashGameSettingsManager.Instance.HasSettings()
             && ColorManager.Instance.colorLists.Count == 4);

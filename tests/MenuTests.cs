@@ -11,18 +11,6 @@ using Object = UnityEngine.Object;
 
 public class MenuTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public MenuTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     /// <summary>
     /// Boots against the backend until the player and the game settings are there.

@@ -23,8 +23,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class MiscTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
     private class Receiver : PostcardServer.IDelegate, UpgradesServer.IDelegate
     {
         public List<string> postcards = new List<string>();
@@ -43,19 +41,6 @@ public class MiscTests : GameTest
         {
             this.upgrades.Add(string.Join(",", upgrades.Select(upgrade => upgrade.clientID)) + (cached ? " cached" : " live"));
         }
-    }
-
-    public MiscTests()
-    {
-        m_backend.Start();
-    }
-
-    private void BootAgainstBackend()
-    {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
     }
 
     [Fact]
@@ -89,7 +74,7 @@ public class MiscTests : GameTest
     [Fact]
     public void PostcardsAndUpgradesComeFromTheBackendAndACachedAnswerIsMarkedCached()
     {
-        BootAgainstBackend();
+        Boot();
         Receiver receiver = new Receiver();
         new PostcardServer(receiver).GetPostcards();
         UpgradesServer upgradesServer = new UpgradesServer(receiver);
@@ -114,7 +99,7 @@ public class MiscTests : GameTest
 
         // A page that is gone is skipped.
         File.Delete(Path.Combine(m_dataPath, "cached_analytics_0"));
-        BootAgainstBackend();
+        Boot();
         RunUntil(() => m_backend.AnalyticsEvents.Count == 2);
         EvrarioEvents.GameSettingsUpdated -= storage.GotUserID;
 
@@ -125,7 +110,7 @@ public class MiscTests : GameTest
     [Fact]
     public void AssetsAndBundlesAreDownloadedKeptPerUrlAndVersionAndDeleted()
     {
-        BootAgainstBackend();
+        Boot();
         AssetDownloadManager manager = AssetDownloadManager.Instance;
         string url = m_backend.Url + "/bundles/postcards";
         List<string> results = new List<string>();
@@ -250,9 +235,4 @@ public class MiscTests : GameTest
         Assert.Equal(new[] { "2>b", "3>c", "4><color=red>d</color>" }, text.text.Split('\n').OrderBy(line => line));
     }
 
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 }

@@ -8,28 +8,13 @@ using Object = UnityEngine.Object;
 
 public class MissionTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public MissionTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     /// <summary>
     /// Boots against the backend on the save data so far, with the tutorial done, until a mission shows.
     /// </summary>
     private void BootToStartScreen()
     {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Boot();
         SaveDataManager.SetBool(BucketXP.HAS_SEEN_FTUE, true);
         if (Object.FindObjectOfType<StartScreen>() == null)
         {

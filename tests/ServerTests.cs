@@ -12,25 +12,10 @@ using Xunit;
 
 public class ServerTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public ServerTests()
-    {
-        m_backend.Start();
-    }
-
-    private void BootAgainstBackend(string url = null)
-    {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = url ?? m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
-    }
-
     [Fact]
     public void ANewPlayerIsCreatedAndGetsTheGameSettings()
     {
-        BootAgainstBackend();
+        Boot();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
 
         HoopSmashGameSettings settings = (HoopSmashGameSettings)HoopSmashGameSettingsManager.Instance.GetGameSettings();
@@ -41,7 +26,7 @@ public class ServerTests : GameTest
 
         // A returning player keeps the saved id and is not created again.
         int linesBefore = m_backend.Log.Count;
-        BootAgainstBackend();
+        Boot();
         HoopSmashGameSettingsManager.Instance.GetGameSettings();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
         Assert.Contains("GET game/settings player=p1 -> 200", m_backend.Log.Skip(linesBefore));
@@ -52,7 +37,7 @@ public class ServerTests : GameTest
     public void ANewerRequiredVersionShowsTheForceUpgradePopupOnceAndItOpensTheStore()
     {
         m_backend.RequiredClientVersion = "9.0";
-        BootAgainstBackend();
+        Boot();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings());
 
         Assert.Single(Object.FindObjectsOfType<PopupForceUpgrade>());
@@ -63,7 +48,7 @@ public class ServerTests : GameTest
     [Fact]
     public void LevelsAndPalettesAreFetchedAtBootAndTheNextStartWithoutTheBackendUsesTheCache()
     {
-        BootAgainstBackend();
+        Boot();
         RunUntil(() => LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
         Level first = LevelManager.Instance.GetLevelDataForCurrentLevel();
         Assert.Equal("level_1", first.objectID);
@@ -72,7 +57,7 @@ public class ServerTests : GameTest
         EngineHost.Frame();
 
         m_backend.Stop();
-        BootAgainstBackend();
+        Boot();
         Assert.Equal("level_1", LevelManager.Instance.GetLevelDataForCurrentLevel().objectID);
         RunUntil(() => HoopSmashServer.Instance.NetworkLoss);
     }
@@ -80,7 +65,7 @@ public class ServerTests : GameTest
     [Fact]
     public void ACachedAnswerComesBeforeTheLiveOneOnlyWhileYoungerThanTheTimeout()
     {
-        BootAgainstBackend();
+        Boot();
         RunUntil(() => LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
 
         ResponseObjectHandler cached = null;
@@ -96,7 +81,7 @@ public class ServerTests : GameTest
     public void AnUnreachableBackendIsANetworkLossUntilItAnswersAgainAndOfflineFailsAtOnce()
     {
         Hashtable error = null;
-        BootAgainstBackend("http://127.0.0.1:1");
+        Boot("http://127.0.0.1:1");
         LevelRequest.GetLevels(new BaseOptions(), null, null, answer => error = answer, null, null);
         RunUntil(() => error != null);
         Assert.Equal(0, error["code"]);
@@ -114,9 +99,4 @@ public class ServerTests : GameTest
         Assert.Equal(0, error["code"]);
     }
 
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 }

@@ -10,14 +10,7 @@ using Object = UnityEngine.Object;
 
 public class ShopTests : GameTest
 {
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
     private ProductManager.PurchaseResult m_result = ProductManager.PurchaseResult.NONE;
-
-    public ShopTests()
-    {
-        m_backend.Start();
-    }
 
     public override void Dispose()
     {
@@ -26,22 +19,14 @@ public class ShopTests : GameTest
         AppStore.Billing.Pays = false;
     }
 
-    private void BootAgainstBackend()
-    {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
-    }
-
     /// <summary>
     /// Boots with the tutorial done until the products, the catalogue and the new player's inventory are in.
     /// </summary>
     private void BootToStartScreen()
     {
-        BootAgainstBackend();
+        Boot();
         SaveDataManager.SetBool(BucketXP.HAS_SEEN_FTUE, true);
-        BootAgainstBackend();
+        Boot();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings() && ProductManager.Instance.HasProducts() && InventoryItemManager.Instance.GetInventoryItem("ball_peelsphere") != null
             && InventoryItemManager.Instance.GetInventoryItemBalance("ball_peelsphere") > 0);
     }
@@ -85,7 +70,7 @@ public class ShopTests : GameTest
         Tap("PlayButton");
         Assert.Equal("DiscoBall(Clone)", Object.FindObjectOfType<PlayerBall>().name);
 
-        BootAgainstBackend();
+        Boot();
         Assert.Equal("DiscoBall", HoopSmashThemeUtils.Instance.GetCurrentlyEquippedBall().clientID);
     }
 

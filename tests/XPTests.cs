@@ -16,28 +16,13 @@ public class XPTests : GameTest
     // On level 1 the rings' smashable parts all pass under the ball between 1.75 and 1.97 seconds of spin.
     private const float ALL_SMASHABLE_TIME = 1.85f;
 
-    private readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
-
-    public XPTests()
-    {
-        m_backend.Start();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        m_backend.Stop();
-    }
 
     /// <summary>
     /// Boots on the save data so far until the settings and the current level are in.
     /// </summary>
     private void BootAgainstBackend()
     {
-        EngineHost.Reset();
-        Resources.Load<ServerSettings>("Settings/Server").url = m_backend.Url;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Boot();
         HoopSmashGameSettingsManager.Instance.GetGameSettings();
         RunUntil(() => HoopSmashGameSettingsManager.Instance.HasSettings() && LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
     }
