@@ -85,6 +85,7 @@ public class MissionHandler : BaseBehaviour
     {
         int numQuests = QuestSystemEvrario.GetNumQuests();
         int index = ShouldQuestsBeRandom() ? Random.Range(0, numQuests) : GetCurrentMissionIndex() % numQuests;
+        QuestSystemEvrario.SetCurrentQuest(QuestSystemEvrario.GetQuest(index));
         m_widget = MissionWidget.CreateMissionWidget(parent);
         m_widget.Config(QuestSystemEvrario.GetQuest(index));
     }
@@ -128,6 +129,7 @@ public class MissionHandler : BaseBehaviour
     private void SwapMission()
     {
         IncreaseCurrentMissionIndex();
+        QuestSystemEvrario.ResetCurrentQuestProgress();
 
         // With m_waitForOutro the next widget is made only after the outro ends; the old widget
         // destroys itself right after that callback. Without an override the handler's own

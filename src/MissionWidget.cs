@@ -95,14 +95,20 @@ public class MissionWidget : BaseBehaviour
     #region Mission
 
     /// <summary>
-    /// Shows the quest; no progress is counted yet, so it shows none of its goal done.
+    /// Shows the quest and its saved progress, capped at the goal; a completed quest plays its
+    /// Complete animation.
     /// </summary>
     public void Config(LanneVik.Quest quest)
     {
+        int progress = Math.Min(Evrario.QuestSystemEvrario.GetCurrentQuestProgress(), quest.goal);
         m_descText.text = string.Format(TextManager.Get(quest.description), quest.goal);
-        m_progressText.text = string.Format(TextManager.Get(TEXT_PROGRESS), 0, quest.goal);
+        m_progressText.text = string.Format(TextManager.Get(TEXT_PROGRESS), progress, quest.goal);
         m_rewardText.text = string.Format(TextManager.Get(TEXT_REWARD), quest.reward);
         DoIntroAnimation();
+        if (progress >= quest.goal)
+        {
+            DoCompleteAnimation();
+        }
     }
 
     public void PressedSwapButton()

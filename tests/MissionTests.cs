@@ -8,6 +8,8 @@ using Object = UnityEngine.Object;
 
 public class MissionTests : GameTest
 {
+    // On level 1 every ring can be smashed in one hold from this spin time.
+    private const float ALL_SMASHABLE_TIME = 1.85f;
 
     /// <summary>
     /// Boots against the backend on the save data so far, with the tutorial done, until a mission shows.
@@ -20,7 +22,7 @@ public class MissionTests : GameTest
         {
             BootToStartScreen();
         }
-        RunUntil(() => Object.FindObjectOfType<MissionWidget>() != null);
+        RunUntil(() => Object.FindObjectOfType<MissionWidget>() != null && LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
     }
 
     private static string MissionText(string child)
@@ -37,6 +39,65 @@ public class MissionTests : GameTest
     {
         Object.FindObjectOfType<MissionWidget>().transform.Find("SwapButton").GetComponent<Button>().onClick.Invoke();
         EngineHost.Frame();
+    }
+
+    /// <summary>
+    /// Taps play and smashes level 1 to its finish in one hold (9 rings, 250 points).
+    /// </summary>
+    private static void FinishLevelOne()
+    {
+        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+        RunUntil(() => RingTimer.Instance.GetTime() >= ALL_SMASHABLE_TIME);
+        EngineHost.SetHeld(true);
+        RunUntil(() => Object.FindObjectOfType<LevelCompleteUI>() != null);
+        EngineHost.SetHeld(false);
+    }
+
+    [Fact]
+    public void AQuestReachedInPlayGivesItsXPAndBadgeOnceThenTheNextStartCompletesItAndShowsTheNextAtZero()
+    {
+        BootToStartScreen();
+        SaveDataManager.SetInt("current_quest_progress", 48);
+        int rewarded = 0;
+        MissionEvents.MissionIntEvent handler = reward => rewarded += reward;
+        MissionEvents.MissionRewarded += handler;
+        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+        RunUntil(() => RingTimer.Instance.GetTime() >= ALL_SMASHABLE_TIME);
+        EngineHost.SetHeld(true);
+        RunUntil(() => rewarded > 0);
+        Assert.Equal(100, XPManager.Instance.GetXP());
+        RunUntil(() => Object.FindObjectOfType<LevelCompleteUI>() != null);
+        EngineHost.SetHeld(false);
+        MissionEvents.MissionRewarded -= handler;
+        Assert.Equal(100, rewarded);
+        Assert.Equal(1, SaveDataManager.GetInt("NEW_COMPLETED_MISSIONS_COUNT", 0));
+
+        bool completed = false;
+        MissionEvents.MissionEvent animationDone = () => completed = true;
+        MissionEvents.MissionCompleteAnimationDone += animationDone;
+        BootToStartScreen();
+        ShowsOnly("Complete 3 levels");
+        MissionEvents.MissionCompleteAnimationDone -= animationDone;
+        Assert.True(completed);
+        Assert.Equal("0/3", MissionText("Progress"));
+        Assert.Equal("1", Object.FindObjectOfType<StartScreen>().transform.Find("MicroMenu/Menu/BallsButton/Badge/Number").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void TheCurrentQuestCountsRingsSmashedLevelsCompletedOrPointsScoredAndASwapStartsAtZero()
+    {
+        BootToStartScreen();
+        foreach ((string description, string progress) in new[] { ("Smash 50 rings", "9/50"), ("Complete 3 levels", "1/3"), ("Score 500 points", "250/500") })
+        {
+            ShowsOnly(description);
+            FinishLevelOne();
+            LevelManager.Instance.SetLevelComplete(0);
+            BootToStartScreen();
+            Assert.Equal(progress, MissionText("Progress"));
+            TapSwap();
+        }
+        ShowsOnly("Smash 50 rings");
+        Assert.Equal("0/50", MissionText("Progress"));
     }
 
     [Fact]

@@ -15,12 +15,18 @@ namespace LanneVik
 
         public int reward;
 
+        /// <summary>
+        /// What the quest counts: rings_smashed, levels_completed or points_scored.
+        /// </summary>
+        public string counts;
+
         protected override void AddMappings()
         {
             base.AddMappings();
             AddMapping("description", () => description);
             AddMapping("goal", () => goal);
             AddMapping("reward", () => reward);
+            AddMapping("counts", () => counts);
         }
     }
 }

@@ -32,6 +32,7 @@ namespace Core.XP
 			base.OnDestroy();
 			
 			Evrario.Utils.EvrarioEvents.GameSettingsUpdated -= HandleRecievedGameSettings;
+			MissionEvents.MissionRewarded -= GiveXP;
 		}
 		
 		void HandleRecievedGameSettings()
@@ -44,6 +45,7 @@ namespace Core.XP
 		{
 			// Settings must be cached before anything reads m_XPSettings.
 			HandleRecievedGameSettings();
+			MissionEvents.MissionRewarded += GiveXP;
 			
 			Load();
 			// Saving straight after loading writes the defaults (XP 0, level 1) on a first run.
