@@ -34,7 +34,6 @@ public class LevelManager : MonoSingleton<LevelManager>
         m_level = SaveDataManager.GetInt(CURRENT_LEVEL_KEY, 0);
 
         GameEvents.ShieldActivated += HandleShieldActivated;
-        GameEvents.StartPressed += PlayAgain;
         GameEvents.HitFinish += HandleHitFinish;
         GameEvents.GameOver += HandleGameOver;
         GameEvents.ContinueOneLastChance += HandleContinueOneLastChance;
@@ -45,7 +44,6 @@ public class LevelManager : MonoSingleton<LevelManager>
         base.OnDestroy();
 
         GameEvents.ShieldActivated -= HandleShieldActivated;
-        GameEvents.StartPressed -= PlayAgain;
         GameEvents.HitFinish -= HandleHitFinish;
         GameEvents.GameOver -= HandleGameOver;
         GameEvents.ContinueOneLastChance -= HandleContinueOneLastChance;
@@ -145,12 +143,17 @@ public class LevelManager : MonoSingleton<LevelManager>
 
     /// <summary>
     /// Builds the current level afresh (same rings, spin from the start, new colours) on the game
-    /// screen.
+    /// screen. An unspent shield is dropped unless the settings say that it persists.
     /// </summary>
     public void PlayAgain()
     {
         m_lastChunk = null;
         m_oneLastChancesUsed = 0;
+        var gameSettings = HoopSmashGameSettingsManager.Instance.GetGameSettings();
+        if (gameSettings == null || gameSettings.gameplaySettings == null || gameSettings.gameplaySettings.shieldPersists == false)
+        {
+            m_playerHasShield = false;
+        }
         RingTimer.Instance.SetTime(0f);
         RingTimer.Instance.SetSlowMo(1f);
         ColorManager.Instance.SetRandomColor();

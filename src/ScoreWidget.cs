@@ -10,16 +10,17 @@ public class ScoreWidget : BaseBehaviour
     protected override void Awake()
     {
         base.Awake();
+
+        // Subscribed as the game screen is made, before the StartPressed that follows it.
+        GameEvents.StartPressed += HandleStartPressed;
+        GameEvents.Restart += HandleGameRestart;
+        GameEvents.AddToScore += HandleAddToScore;
+        GameEvents.GameOverScoreUpdated += HandleGameOverScoreUpdated;
     }
 
     protected override void Start()
     {
         base.Start();
-
-        GameEvents.StartPressed += HandleStartPressed;
-        GameEvents.Restart += HandleGameRestart;
-        GameEvents.AddToScore += HandleAddToScore;
-        GameEvents.GameOverScoreUpdated += HandleGameOverScoreUpdated;
 
         // Shows the saved scores before any event fires.
         SetScores();

@@ -7,6 +7,8 @@ public class StartScreen : UI.Screen
 {
     public void OnTapToPlay()
     {
+        // The level and its game screen are built first, so the screen's widgets hear StartPressed.
+        LevelManager.Instance.PlayAgain();
         GameEvents.SendStartPressed();
     }
 }

@@ -234,6 +234,35 @@ public class GameplayTests : GameTest
         Assert.Equal(4, RingSpawner.Instance.GetRingsLeft());
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AShieldUnspentAtTheFinishIsDroppedAtTheNextLevelUnlessItPersists(bool shieldPersists)
+    {
+        StartLevel();
+        HoldUntil(() => RingSpawner.Instance.GetRingsLeft() == 8);
+        RunUntil(() => GameObject.Find("ShieldButton") != null);
+        Tap("ShieldButton");
+        SpinUntil(1.8f);
+        HoldUntil(() => Showing<LevelCompleteUI>());
+        Assert.True(LevelManager.Instance.DoesPlayerHaveShield());
+
+        HoopSmashGameSettingsManager.Instance.GetGameSettings().gameplaySettings.shieldPersists = shieldPersists;
+        Tap("NextButton");
+        Assert.Equal(shieldPersists, LevelManager.Instance.DoesPlayerHaveShield());
+    }
+
+    [Fact]
+    public void TheBestScoreIsHiddenDuringARunStartedByPlayAndShownAgainAfterRestart()
+    {
+        StartLevel();
+        Assert.False(Object.FindObjectOfType<ScoreWidget>().transform.Find("Best").gameObject.activeSelf);
+
+        HoldUntil(() => Showing<GameOverUI>());
+        Tap("RestartButton");
+        Assert.True(Object.FindObjectOfType<ScoreWidget>().transform.Find("Best").gameObject.activeSelf);
+    }
+
     [Fact]
     public void TheLevelTakesAServerPaletteAndColoursItsSegmentsByKind()
     {

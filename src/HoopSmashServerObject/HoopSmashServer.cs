@@ -116,8 +116,8 @@ namespace HoopSmashServerObject
             public ScoreSettings scoreSettings;
 
             /// <summary>
-            /// Declared but not mapped, so shieldSettings and the score and ring settings are
-            /// filled from the server while this flag only changes if mapped elsewhere.
+            /// When true, an unspent shield is kept into the next level; when false, starting a
+            /// level drops it.
             /// </summary>
             public bool shieldPersists;
 
