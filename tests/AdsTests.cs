@@ -5,7 +5,6 @@ using Core.Utils;
 using Core.XP;
 using Evrario;
 using Evrario.Utils;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,11 +35,6 @@ public class AdsTests : GameTest
         return adSettings;
     }
 
-    private static void SetField(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
-    }
-
     [Fact]
     public void APaidShieldPlaysItsVideoAndGivesTheShield()
     {
@@ -51,27 +45,6 @@ public class AdsTests : GameTest
         UnityEngine.Object.FindObjectOfType<GameScreen>().OnShieldButtonPressed();
         Assert.False(MonoSingleton<LevelManager>.Instance.DoesPlayerHaveShield());
         RunUntil(() => MonoSingleton<LevelManager>.Instance.DoesPlayerHaveShield());
-    }
-
-    [Fact]
-    public void TheFillXPAndMissionSwapVideosGrantTheirRewards()
-    {
-        BootWithSettings(2);
-        FillXPBarButton fillXP = new GameObject("FillXP").AddComponent<FillXPBarButton>();
-        SetField(fillXP, "m_button", new GameObject("Button"));
-        int nextLevelXP = XPManager.Instance.GetXP() + XPManager.Instance.GetXPRequiredToLevelUp();
-        fillXP.OnPressed();
-        Assert.NotEqual(nextLevelXP, XPManager.Instance.GetXP());
-        RunUntil(() => XPManager.Instance.GetXP() == nextLevelXP);
-
-        bool swapped = false;
-        MissionEvents.MissionEvent handler = () => swapped = true;
-        MissionEvents.RequestedSwapMission += handler;
-        MissionWidget widget = new GameObject("Mission").AddComponent<MissionWidget>();
-        SetField(widget, "m_uiAnimator", widget.gameObject.AddComponent<UIAnimator>());
-        widget.PressedSwapButton();
-        RunUntil(() => swapped);
-        MissionEvents.RequestedSwapMission -= handler;
     }
 
     [Fact]

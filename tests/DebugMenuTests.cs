@@ -132,5 +132,10 @@ public class DebugMenuTests : GameTest
         Assert.False(XPManager.Instance.HasUnlockedAllItems());
         Tap(page, "Unlock All Items");
         RunUntil(() => XPManager.Instance.HasUnlockedAllItems());
+
+        // At the level cap XP is given only while the settings give it forever.
+        Assert.True(XPManager.Instance.CanGiveXP());
+        HoopSmashGameSettingsManager.Instance.GetGameSettings().xpSystemSettings.giveXpForever = false;
+        Assert.False(XPManager.Instance.CanGiveXP());
     }
 }

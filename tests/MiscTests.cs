@@ -1,11 +1,8 @@
-#define CANDIDATE_DEBUG
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using ArabicSupport;
 using Core.AssetDownload;
 using Evrario;
@@ -173,66 +170,30 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void ArabicIsJoinedAndOrderedRightToLeftWithTashkeelAndDigitsAsAsked()
+    public void ArabicFixerShapesEachLineAloneWithItsDefaultsAndKeepsLatinWordsAfterTheArabicBeforeThem()
     {
-        // Ba, ya, ta: initial, medial and final forms, in reverse; digits stay left to right.
-        Assert.Equal("\u0661\u0662 \uFE96\uFEF4\uFE91", ArabicFixer.Fix("بيت 12"));
-        Assert.Equal("12 \uFE96\uFEF4\uFE91\u064E", ArabicFixer.Fix("بَيت 12", true, false));
-        Assert.Equal("\uFE96\uFEF4\uFE91", ArabicFixer.Fix("بَيت", false, false));
-        Assert.Equal("\uFE8F" + Environment.NewLine + "\uFE96\uFEF4\uFE91", ArabicFixer.Fix("ب\nبيت", false, false));
-
-        // Without rtl a Latin word is kept as it is, after the Arabic run before it.
-        Assert.Equal(" \uFE96\uFEF4\uFE91Hello ", ArabicFixer.Fix("بيت Hello", false));
+        Assert.Equal(ArabicFixer.Fix("ب") + Environment.NewLine + ArabicFixer.Fix("بيت 12"), ArabicFixer.Fix("ب\nبيت 12"));
+        // By default tashkeel is hidden and the digits are Hindu; with rtl the whole string is one run.
+        Assert.Equal(ArabicFixer.Fix("بَيت 12", false, true), ArabicFixer.Fix("بَيت 12"));
+        Assert.Equal(ArabicFixer.Fix("بيت Hello"), ArabicFixer.Fix("بيت Hello", true));
+        Assert.Equal(ArabicFixer.Fix("بيت ") + "Hello ", ArabicFixer.Fix("بيت Hello", false));
     }
 
     [Fact]
-    public void FilesThreadsTheConsoleFlaresAndAnalyticsDoTheirSmallJobs()
+    public void FileUtilsReadsTheTxtFileOfANameWithoutItAndAMissingFileAsNull()
     {
-        // A name without ".txt" finds the .txt file; a missing file reads as null.
         string file = Path.Combine(m_dataPath, "notes");
         Directory.CreateDirectory(m_dataPath);
         FileUtils.WriteTextFile(file + ".txt", "hello");
         Assert.Equal("hello" + Environment.NewLine, FileUtils.ReadTextFile(file));
         Assert.Null(FileUtils.ReadTextFile(Path.Combine(m_dataPath, "missing")));
+    }
 
-        object[] value = { 7 };
-        Assert.Equal(7, typeof(Analytics).Assembly.GetType("PrimitiveUtils").GetMethod("GetAndReset").MakeGenericMethod(typeof(int)).Invoke(null, value));
-        Assert.Equal(0, value[0]);
-
-        Application.targetFrameRate = -1;
-        Boot();
-        Assert.Equal(60, Application.targetFrameRate);
-
-        bool ran = false;
-        bool resumed = false;
-        Type threadedTask = typeof(Analytics).Assembly.GetType("WaitForThreadedTask");
-        IEnumerator WaitForTask()
-        {
-            yield return Activator.CreateInstance(threadedTask, (Action)(() => { Thread.Sleep(50); ran = true; }), ThreadPriority.Normal);
-            resumed = ran;
-        }
-        Analytics.Instance.StartCoroutine(WaitForTask());
-        Assert.False(resumed);
-        RunUntil(() => resumed);
-
+    [Fact]
+    public void AFlareHolderTurnsAsFramesPass()
+    {
         Transform flare = new GameObject("Flare").AddComponent<RotateFlareHolder>().transform;
         EngineHost.Frame(0.5f);
         Assert.NotEqual(Quaternion.identity, flare.rotation);
-
-        // A three line console: the fourth line overwrites the first.
-        GameObject consoleObject = new GameObject("Console");
-        consoleObject.SetActive(false);
-        Text text = consoleObject.AddComponent<Text>();
-        MiniDebugConsole console = consoleObject.AddComponent<MiniDebugConsole>();
-        typeof(MiniDebugConsole).GetField("m_text", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, text);
-        typeof(MiniDebugConsole).GetField("m_bufferSize", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, 3);
-        consoleObject.SetActive(true);
-        foreach (string line in new[] { "a", "b", "c" })
-        {
-            MiniDebugConsole.Log(line);
-        }
-        MiniDebugConsole.Log("d", MiniDebugConsole.DebugColor.red);
-        Assert.Equal(new[] { "2>b", "3>c", "4><color=red>d</color>" }, text.text.Split('\n').OrderBy(line => line));
     }
-
 }

@@ -13,8 +13,10 @@ public class StartTests : GameTest
     [Fact]
     public void FirstStartGoesToTheGameThenTheStartScreenOnceTheTutorialIsDone()
     {
+        Application.targetFrameRate = -1;
         Boot();
         Assert.Equal(ScreenID.GAMEPLAY_SCREEN, CurrentScreen());
+        Assert.Equal(60, Application.targetFrameRate);
         Assert.Equal(1, SaveDataManager.GetInt("NUMBER_OF_DAYS_PLAYED", 0));
 
         SaveDataManager.SetBool(BucketXP.HAS_SEEN_FTUE, true);

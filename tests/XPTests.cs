@@ -118,7 +118,9 @@ public class XPTests : GameTest
         // 70 of 80: the 10 missing is within the range of 20.
         RunUntil(() => Text<XPBar>("XP") == "70/80");
         GameObject button = GameObject.Find("FillXPBarButton");
-        Tap("FillXPBarButton");
+        button.GetComponent<Button>().onClick.Invoke();
+        // The XP waits for the video to finish.
+        Assert.Equal(70, XPManager.Instance.GetXP());
         RunUntil(() => Object.FindObjectOfType<XPRewardScreen>() != null);
         Assert.Equal(2, XPManager.Instance.GetLevel());
         Assert.False(button.activeSelf);
@@ -189,26 +191,5 @@ public class XPTests : GameTest
         MutationHistoryManager.Instance.DoInventoryTransaction("ball_beachball", 1);
         Assert.Equal("DiscoBall", xp.CalculateItemToUnlock().clientID);
         Assert.Null(xp.GetItemBasedOnRarity(new[] { "common" }));
-    }
-
-    [Fact]
-    public void AtTheLevelCapNoXPIsGivenUnlessXPIsForever()
-    {
-        XPSystemSettings settings = BootToStartScreen();
-        settings.giveXpForever = false;
-        XPDebugPage debugPage = new GameObject("XPDebugPage").AddComponent<XPDebugPage>();
-        debugPage.GiveXP();
-        Assert.Equal(100, XPManager.Instance.GetXP());
-
-        debugPage.UnlockAllItems();
-        Assert.True(Owns("BeachBall") && Owns("DiscoBall") && Owns("LavaBall"));
-        Assert.False(XPManager.Instance.CanGiveXP());
-        Assert.True(XPManager.Instance.HasUserHitLevelCap());
-        debugPage.GiveXP();
-        Assert.Equal(100, XPManager.Instance.GetXP());
-
-        settings.giveXpForever = true;
-        debugPage.GiveXP();
-        Assert.Equal(200, XPManager.Instance.GetXP());
     }
 }

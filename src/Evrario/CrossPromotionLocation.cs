@@ -13,14 +13,12 @@ namespace Evrario
     {
         private const string MIN_BOOTS = "min_boots";
 
-        private string m_location;
         private CrossPromotionLocationInfo m_info;
         private List<CrossPromotionAd> m_ads;
         private CrossPromotionCache m_cache;
 
         public CrossPromotionLocation(string location, CrossPromotionLocationInfo info, List<CrossPromotionAd> ads, CrossPromotionCache cache)
         {
-            m_location = location;
             m_info = info;
             m_ads = ads;
             m_cache = cache;

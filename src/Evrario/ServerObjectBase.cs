@@ -93,15 +93,6 @@ namespace Evrario
             {
                 Type definition = type.GetGenericTypeDefinition();
                 Type[] arguments = type.GetGenericArguments();
-                if (definition == typeof(List<>))
-                {
-                    IList list = (IList)Activator.CreateInstance(type);
-                    foreach (object item in (ArrayList)value)
-                    {
-                        list.Add(ConvertValue(item, arguments[0]));
-                    }
-                    return list;
-                }
                 if (definition == typeof(Dictionary<,>))
                 {
                     IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);

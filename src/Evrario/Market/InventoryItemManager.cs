@@ -15,9 +15,6 @@ namespace Evrario.Market
     {
         private InventoryServer m_inventoryServer;
         private List<InventoryItem> m_items = new List<InventoryItem>();
-        private List<InventoryGroup> m_groups = new List<InventoryGroup>();
-        private List<InventoryCategory> m_categories = new List<InventoryCategory>();
-        private List<ItemRarity> m_rarities = new List<ItemRarity>();
         private Inventory m_inventory = new Inventory();
         private Dictionary<string, int> m_productSideEffects = new Dictionary<string, int>();
 
@@ -151,9 +148,6 @@ namespace Evrario.Market
         public void SetInventoryItems(List<InventoryItem> inventoryitems, List<InventoryGroup> inventoryGroups, List<InventoryCategory> inventoryCategories, List<ItemRarity> itemRarities)
         {
             m_items = inventoryitems;
-            m_groups = inventoryGroups;
-            m_categories = inventoryCategories;
-            m_rarities = itemRarities;
         }
 
         public void FailedInventoryItems()
