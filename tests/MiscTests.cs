@@ -1,3 +1,4 @@
+#define CANDIDATE_DEBUG
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -187,6 +188,21 @@ public class MiscTests : GameTest
         FileUtils.WriteTextFile(file + ".txt", "hello");
         Assert.Equal("hello" + Environment.NewLine, FileUtils.ReadTextFile(file));
         Assert.Null(FileUtils.ReadTextFile(Path.Combine(m_dataPath, "missing")));
+    }
+
+    [Fact]
+    public void TheMiniConsoleShowsItsLast26LinesNumberedAndColoured()
+    {
+        Text text = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Debug/MiniDebugConsole")).GetComponentInChildren<Text>();
+        for (int i = 0; i < 26; i++)
+        {
+            MiniDebugConsole.Log("line");
+        }
+        MiniDebugConsole.Log("last", MiniDebugConsole.DebugColor.red);
+        string[] lines = text.text.Split('\n');
+        Assert.Equal(26, lines.Length);
+        Assert.DoesNotContain("1>line", lines);
+        Assert.Contains("27><color=red>last</color>", lines);
     }
 
     [Fact]
