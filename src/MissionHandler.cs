@@ -85,9 +85,10 @@ public class MissionHandler : BaseBehaviour
     {
         int numQuests = QuestSystemEvrario.GetNumQuests();
         int index = ShouldQuestsBeRandom() ? Random.Range(0, numQuests) : GetCurrentMissionIndex() % numQuests;
-        QuestSystemEvrario.SetCurrentQuest(QuestSystemEvrario.GetQuest(index));
+        LanneVik.Quest quest = QuestSystemEvrario.GetQuest(index);
+        QuestSystemEvrario.SetCurrentQuest(quest);
         m_widget = MissionWidget.CreateMissionWidget(parent);
-        m_widget.Config(QuestSystemEvrario.GetQuest(index));
+        m_widget.Config(quest);
     }
 
     #region missions

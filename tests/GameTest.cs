@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,6 +14,10 @@ public abstract class GameTest : IDisposable
     protected readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "hoopsmash-test-" + Guid.NewGuid().ToString("N"));
 
     protected readonly EvrarioServer.Backend m_backend = new EvrarioServer.Backend();
+
+    // On level 1 the rings' smashable parts all pass under the ball between 1.75 and 1.97 seconds
+    // of spin; before 0.3 seconds every ring after the full-smash one is solid there.
+    protected const float ALL_SMASHABLE_TIME = 1.85f;
 
     protected GameTest()
     {
@@ -45,6 +50,24 @@ public abstract class GameTest : IDisposable
             System.Threading.Thread.Sleep(2);
         }
         Assert.True(condition());
+    }
+
+    protected static void Tap(string name)
+    {
+        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+        EngineHost.Frame();
+    }
+
+    /// <summary>
+    /// Taps play and smashes level 1 to its finish in one hold (9 rings in one combo, 250 points).
+    /// </summary>
+    protected static void CompleteLevelOne()
+    {
+        Tap("PlayButton");
+        RunUntil(() => RingTimer.Instance.GetTime() >= ALL_SMASHABLE_TIME);
+        EngineHost.SetHeld(true);
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<LevelCompleteUI>() != null);
+        EngineHost.SetHeld(false);
     }
 
     public virtual void Dispose()

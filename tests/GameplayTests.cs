@@ -11,11 +11,6 @@ using Object = UnityEngine.Object;
 
 public class GameplayTests : GameTest
 {
-    // On level 1 the rings' smashable parts all pass under the ball between 1.75 and 1.97 seconds
-    // of spin; before 0.3 seconds every ring after the full-smash one is solid there.
-    private const float ALL_SMASHABLE_TIME = 1.85f;
-
-
     private void BootAgainstBackend()
     {
         Boot();
@@ -33,12 +28,6 @@ public class GameplayTests : GameTest
         SaveDataManager.SetBool(BucketXP.HAS_SEEN_FTUE, true);
         BootAgainstBackend();
         Tap("PlayButton");
-    }
-
-    private static void Tap(string name)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        EngineHost.Frame();
     }
 
     private static void HoldUntil(Func<bool> condition)

@@ -37,7 +37,7 @@ public class MenuTests : GameTest
         return Object.FindObjectOfType<MicroMenuWidget>().transform.Find(path).gameObject;
     }
 
-    private static void Tap(string path)
+    private static new void Tap(string path)
     {
         Menu(path).GetComponent<Button>().onClick.Invoke();
         EngineHost.Frame();

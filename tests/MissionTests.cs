@@ -8,8 +8,6 @@ using Object = UnityEngine.Object;
 
 public class MissionTests : GameTest
 {
-    // On level 1 every ring can be smashed in one hold from this spin time.
-    private const float ALL_SMASHABLE_TIME = 1.85f;
 
     /// <summary>
     /// Boots against the backend on the save data so far, with the tutorial done, until a mission shows.
@@ -41,18 +39,6 @@ public class MissionTests : GameTest
         EngineHost.Frame();
     }
 
-    /// <summary>
-    /// Taps play and smashes level 1 to its finish in one hold (9 rings, 250 points).
-    /// </summary>
-    private static void FinishLevelOne()
-    {
-        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
-        RunUntil(() => RingTimer.Instance.GetTime() >= ALL_SMASHABLE_TIME);
-        EngineHost.SetHeld(true);
-        RunUntil(() => Object.FindObjectOfType<LevelCompleteUI>() != null);
-        EngineHost.SetHeld(false);
-    }
-
     [Fact]
     public void AQuestReachedInPlayGivesItsXPAndBadgeOnceThenTheNextStartCompletesItAndShowsTheNextAtZero()
     {
@@ -61,7 +47,7 @@ public class MissionTests : GameTest
         int rewarded = 0;
         MissionEvents.MissionIntEvent handler = reward => rewarded += reward;
         MissionEvents.MissionRewarded += handler;
-        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+        Tap("PlayButton");
         RunUntil(() => RingTimer.Instance.GetTime() >= ALL_SMASHABLE_TIME);
         EngineHost.SetHeld(true);
         RunUntil(() => rewarded > 0);
@@ -90,7 +76,7 @@ public class MissionTests : GameTest
         foreach ((string description, string progress) in new[] { ("Smash 50 rings", "9/50"), ("Complete 3 levels", "1/3"), ("Score 500 points", "250/500") })
         {
             ShowsOnly(description);
-            FinishLevelOne();
+            CompleteLevelOne();
             LevelManager.Instance.SetLevelComplete(0);
             BootToStartScreen();
             Assert.Equal(progress, MissionText("Progress"));

@@ -31,12 +31,6 @@ public class ShopTests : GameTest
             && InventoryItemManager.Instance.GetInventoryItemBalance("ball_peelsphere") > 0);
     }
 
-    private static void Tap(string name)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        EngineHost.Frame();
-    }
-
     private static string Cells()
     {
         return string.Join(" ", Object.FindObjectOfType<HoopSmashCustomiseScreen>().GetComponentsInChildren<HoopSmashCustomiseCell>().Select(cell =>

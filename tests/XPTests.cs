@@ -13,10 +13,6 @@ using CategoryChance = LanneVik.GameSettings.CategoryChance;
 
 public class XPTests : GameTest
 {
-    // On level 1 the rings' smashable parts all pass under the ball between 1.75 and 1.97 seconds of spin.
-    private const float ALL_SMASHABLE_TIME = 1.85f;
-
-
     /// <summary>
     /// Boots on the save data so far until the settings and the current level are in.
     /// </summary>
@@ -37,24 +33,6 @@ public class XPTests : GameTest
         BootAgainstBackend();
         RunUntil(() => InventoryItemManager.Instance.GetInventoryItemBalance("ball_peelsphere") > 0);
         return HoopSmashGameSettingsManager.Instance.GetGameSettings().xpSystemSettings;
-    }
-
-    /// <summary>
-    /// Plays level 1 to its finish in one hold (9 rings in one combo).
-    /// </summary>
-    private void CompleteLevelOne()
-    {
-        Tap("PlayButton");
-        RunUntil(() => RingTimer.Instance.GetTime() >= ALL_SMASHABLE_TIME);
-        EngineHost.SetHeld(true);
-        RunUntil(() => Object.FindObjectOfType<LevelCompleteUI>() != null);
-        EngineHost.SetHeld(false);
-    }
-
-    private static void Tap(string name)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        EngineHost.Frame();
     }
 
     private static string Text<T>(string path) where T : Component
