@@ -70,7 +70,7 @@ public class MissionTests : GameTest
     }
 
     [Fact]
-    public void TheCurrentQuestCountsRingsSmashedLevelsCompletedOrPointsScoredAndASwapStartsAtZero()
+    public void TheCurrentQuestCountsRingsSmashedLevelsCompletedOrPointsScoredAndASwapOrAnotherQuestAtTheSavedIndexStartsAtZero()
     {
         BootToStartScreen();
         foreach ((string description, string progress) in new[] { ("Smash 50 rings", "9/50"), ("Complete 3 levels", "1/3"), ("Score 500 points", "250/500") })
@@ -80,7 +80,16 @@ public class MissionTests : GameTest
             LevelManager.Instance.SetLevelComplete(0);
             BootToStartScreen();
             Assert.Equal(progress, MissionText("Progress"));
-            TapSwap();
+            if (description != "Smash 50 rings")
+            {
+                TapSwap();
+                continue;
+            }
+            // As when the backend's order changes: the saved index now points at another quest.
+            SaveDataManager.SetInt("current_quest_index", 1);
+            BootToStartScreen();
+            ShowsOnly("Complete 3 levels");
+            Assert.Equal("0/3", MissionText("Progress"));
         }
         ShowsOnly("Smash 50 rings");
         Assert.Equal("0/50", MissionText("Progress"));

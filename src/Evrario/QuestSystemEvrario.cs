@@ -21,6 +21,7 @@ namespace Evrario
         private const string LEVELS_COMPLETED = "levels_completed";
         private const string POINTS_SCORED = "points_scored";
         private const string CURRENT_QUEST_PROGRESS = "current_quest_progress";
+        private const string CURRENT_QUEST_ID = "current_quest_id";
 
         private static List<LanneVik.Quest> s_quests = new List<LanneVik.Quest>();
         private static LanneVik.Quest s_currentQuest;
@@ -60,11 +61,17 @@ namespace Evrario
         }
 
         /// <summary>
-        /// The quest on the mission card is the one that the game's events count.
+        /// The quest on the mission card is the one that the game's events count. The saved count
+        /// belongs to the quest that made it, so another quest starts at 0.
         /// </summary>
         public static void SetCurrentQuest(LanneVik.Quest quest)
         {
             s_currentQuest = quest;
+            if (SaveDataManager.GetString(CURRENT_QUEST_ID, null) != quest.objectID)
+            {
+                SaveDataManager.SetString(CURRENT_QUEST_ID, quest.objectID);
+                ResetCurrentQuestProgress();
+            }
         }
 
         public static int GetCurrentQuestProgress()
