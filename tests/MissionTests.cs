@@ -10,7 +10,8 @@ public class MissionTests : GameTest
 {
 
     /// <summary>
-    /// Boots against the backend on the save data so far, with the tutorial done, until a mission shows.
+    /// Boots against the backend on the save data so far, with the tutorial done, until a mission shows
+    /// and the game settings are in (a level built before them has only its finish ring).
     /// </summary>
     private void BootToStartScreen()
     {
@@ -20,7 +21,8 @@ public class MissionTests : GameTest
         {
             BootToStartScreen();
         }
-        RunUntil(() => Object.FindObjectOfType<MissionWidget>() != null && LevelManager.Instance.GetLevelDataForCurrentLevel() != null);
+        RunUntil(() => Object.FindObjectOfType<MissionWidget>() != null && LevelManager.Instance.GetLevelDataForCurrentLevel() != null
+            && HoopSmashGameSettingsManager.Instance.HasSettings());
     }
 
     private static string MissionText(string child)
