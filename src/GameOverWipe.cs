@@ -18,10 +18,9 @@ public class GameOverWipe : BaseBehaviour {
         GameEvents.Restart += HandleRestart;
         GameEvents.ContinueOneLastChance += HandleContinueOneLastChance;
 
-        // Both branches play the same animation, so the wipe-in is shown whether or not a last
-        // chance is available.
+        // With no last chance left the game-over variant of the wipe-in plays.
         if (GameOverUI.IsOneLastChanceAvailable() == false) {
-            m_uiAnimator.PlayAnimation(ANIM_GAMEOVERWIPE);
+            m_uiAnimator.PlayAnimation(ANIM_GAMEOVERWIPEGAMEOVER);
         }
         else {
             m_uiAnimator.PlayAnimation(ANIM_GAMEOVERWIPE);

@@ -166,8 +166,8 @@ public class GameScreen : UI.Screen {
         m_shieldButton.SetActive(canShieldBeShown);
 
         if (canShieldBeShown) {
-            // The no-video sprite is used only until the first shield has been used.
-            m_shieldButtonImage.sprite = m_hasUsedShieldBefore == false ? m_shieldSpriteNoVideo : m_shieldSpriteVideo;
+            // The no-video sprite is used only while the shield costs no video.
+            m_shieldButtonImage.sprite = ShouldBeVideo() == false ? m_shieldSpriteNoVideo : m_shieldSpriteVideo;
             TryShowShieldFTUE();
         }
     }

@@ -78,7 +78,7 @@ public class HoopSmashThemeUtils : MonoSingleton<HoopSmashThemeUtils>
 	{
 		BallThemeAccessor equippedBall = GetCurrentlyEquippedBall();
 		// Each ball ID is recorded once; saving happens only when a new ID is added.
-		if(!m_usedThemes.m_usedThemesList.Contains(equippedBall.clientID))
+		if(equippedBall != null && !m_usedThemes.m_usedThemesList.Contains(equippedBall.clientID))
 		{
 			m_usedThemes.m_usedThemesList.Add(equippedBall.clientID);
 			SaveUsedThemes();

@@ -54,7 +54,10 @@ public class MiniDebugConsole : MonoBehaviour
 
     private void OnDestroy()
     {
-        s_currentInstance              = null;
+        if( s_currentInstance == this )
+        {
+            s_currentInstance          = null;
+        }
     }
 
     #endregion // MonoBehaviours
@@ -76,7 +79,7 @@ public class MiniDebugConsole : MonoBehaviour
         string result = string.Empty;
         for( int i = 0; i < m_bufferSize; ++i )
         {
-            int index       = (m_head + i + 1) % m_bufferSize;
+            int index       = (m_head + i) % m_bufferSize;
             string newLine  = m_buffer[index];
 
             // Empty slots are skipped, so a partly filled buffer shows only written lines.

@@ -132,6 +132,12 @@ public class MissionHandler : BaseBehaviour
         IncreaseCurrentMissionIndex();
         QuestSystemEvrario.ResetCurrentQuestProgress();
 
+        // A disabled handler has no widget; the next one is made when it is enabled again.
+        if (m_widget == null)
+        {
+            return;
+        }
+
         // With m_waitForOutro the next widget is made only after the outro ends; the old widget
         // destroys itself right after that callback. Without an override the handler's own
         // transform is the parent.

@@ -17,8 +17,9 @@ public class Ring : BaseBehaviour {
 		base.Update();
 		// Rotation is derived from the shared timer, not accumulated per frame, so every ring
 		// stays in phase and freezes together when the timer's slow-mo is zero. A spin time of 2
-		// gives one full turn every 2 timer seconds; a negative value spins the other way.
-		float t = RingTimer.Instance.GetTime () / m_spinTime;
+		// gives one full turn every 2 timer seconds; a negative value spins the other way, and a
+		// ring whose spin time was never set (0) stays still.
+		float t = m_spinTime != 0f ? RingTimer.Instance.GetTime () / m_spinTime : 0f;
 		transform.rotation = Quaternion.AngleAxis (360f * t, Vector3.up);
 	}
 

@@ -188,7 +188,7 @@ public class RingSpawner : MonoSingleton<RingSpawner> {
         }
         catch (System.Exception err)
         {
-            Debug.LogError(err.Source);
+            Debug.LogError(err);
         }
         finally
         {

@@ -58,6 +58,9 @@ public class XPBar : Screen
     protected override void OnEnable() 
 	{
 		base.OnEnable();		
+		// A level-up raised while the bar was inactive shows its reward screen now.
+		if (m_hasLeveledUp)
+			StartCoroutine(ShowRewardScreenAfterDelay(REWARD_SCREEN_DELAY));
 	}
 
     public virtual void SetValues()
@@ -176,15 +179,15 @@ public class XPBar : Screen
 		float remainingTargetToIncreaseBy = m_target - m_barValue;
 		m_numPerFrame = XPSystem.xpBarValueToGivePerFrame;
 
-		// Example: 200 remaining, 0.5 per frame and fixedDeltaTime 0.02 gives 2 seconds. With a
-		// max wait of 1.5, m_numPerFrame becomes about 1.33.
-		float targetTimeInSeconds = (remainingTargetToIncreaseBy * m_numPerFrame) * Time.fixedDeltaTime;
+		// Example: 200 remaining, 0.5 per frame and fixedDeltaTime 0.02 gives 8 seconds. With a
+		// max wait of 1.5, m_numPerFrame becomes about 2.67.
+		float targetTimeInSeconds = (remainingTargetToIncreaseBy / m_numPerFrame) * Time.fixedDeltaTime;
 
 		m_maxTime = XPSystem.xpBarMaxWaitTime;
 
 		if (targetTimeInSeconds > m_maxTime)
 		{
-			m_numPerFrame = targetTimeInSeconds / m_maxTime;
+			m_numPerFrame *= targetTimeInSeconds / m_maxTime;
 		}
 
 		m_floatTempBarValue = m_barValue;
@@ -279,8 +282,8 @@ public class XPBar : Screen
 
     protected virtual void LevelUpEvent()
     {
-        // Setting this halts the fill in Update even when the screen is inactive and no reward
-        // screen is pushed.
+        // Setting this halts the fill in Update until the reward screen closes; an inactive bar
+        // pushes the reward screen when it is enabled again.
         m_hasLeveledUp = true;
 
         if (this.gameObject.activeInHierarchy)
@@ -356,15 +359,15 @@ public class XPBar : Screen
     {
         base.Update();
 
-        // Each step is clamped to barMax so the bar never passes full. The level-up check runs on
-        // every step.
+        // Each step is clamped to the target and to barMax, so the bar never passes the XP or
+        // full. The level-up check runs on every step.
         if (m_target > m_barValue)
         {
             if (m_isAllowedToLerp && !m_hasLeveledUp)
             {
                 m_floatTempBarValue += m_numPerFrame;
                 m_barValue = m_floatTempBarValue;
-                m_barValue = Mathf.Clamp(m_barValue, 0, m_barMax);
+                m_barValue = Mathf.Clamp(m_barValue, 0, Mathf.Min(m_target, m_barMax));
                 
                 HandleUpdateXP();
 

@@ -82,6 +82,8 @@ public class GameplayTests : GameTest
     {
         StartLevel();
         Assert.Equal("1443434430", Rings());
+        // The finish ring has no spin time and stays still.
+        Assert.Equal(0f, Object.FindObjectOfType<RingFinish>().transform.eulerAngles.y);
 
         // Level 2 weighs easy 0.8 and medium 0.2: no hard chunk, so no one-segment hoop.
         LevelManager.Instance.SetLevelComplete(1);

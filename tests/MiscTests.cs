@@ -178,6 +178,8 @@ public class MiscTests : GameTest
         Assert.Equal(ArabicFixer.Fix("بَيت 12", false, true), ArabicFixer.Fix("بَيت 12"));
         Assert.Equal(ArabicFixer.Fix("بيت Hello"), ArabicFixer.Fix("بيت Hello", true));
         Assert.Equal(ArabicFixer.Fix("بيت ") + "Hello ", ArabicFixer.Fix("بيت Hello", false));
+        // A double space keeps its empty word in the Arabic run.
+        Assert.Equal(ArabicFixer.Fix("بيت  ") + "Hello ", ArabicFixer.Fix("بيت  Hello", false));
     }
 
     [Fact]

@@ -137,5 +137,11 @@ public class MissionTests : GameTest
         MissionEvents.SendMissionCompleteAnimationDoneEvent();
         ShowsOnly("Smash 50 rings");
         Assert.Equal(3, SaveDataManager.GetInt("current_quest_index", 0));
+
+        // Behind the balls screen the handler shows no card: the mission still moves on and shows on return.
+        Tap("BallsButton");
+        MissionEvents.SendMissionCompleteAnimationDoneEvent();
+        Tap("BackButton");
+        ShowsOnly("Complete 3 levels");
     }
 }

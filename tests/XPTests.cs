@@ -52,8 +52,13 @@ public class XPTests : GameTest
         settings.xpLevelSettings[1].xpToComplete = 1000;
         CompleteLevelOne();
 
+        // The XP comes a frame after the screen; then the bar fills within the settings' longest wait, counted in fixed steps.
         int score = ScoreManager.Instance.score;
-        RunUntil(() => Text<XPBar>("XP") == score + "/1000");
+        for (int frame = 0; Text<XPBar>("XP") != score + "/1000"; frame++)
+        {
+            Assert.True(frame <= 5 + settings.xpBarMaxWaitTime / Time.fixedDeltaTime, "filling past the longest wait");
+            EngineHost.Frame();
+        }
         Assert.Equal(score, XPManager.Instance.GetXP());
         Assert.Equal(0, ScoreManager.Instance.GetAndResetScoreThisLevel());
         Assert.False(GameObject.Find("FillXPBar").transform.Find("FillXPBarButton").gameObject.activeSelf);

@@ -18,7 +18,8 @@ namespace ArabicSupport
 
             // Words are split on single spaces. A word whose middle character is lowercase after
             // ToLower has letter case, so it is treated as non-Arabic. Arabic letters have no
-            // case. For "مرحبا Hello", the Arabic run is shaped first, then "Hello " is appended
+            // case; an empty word (from a leading, trailing or double space) stays in the Arabic
+            // run. For "مرحبا Hello", the Arabic run is shaped first, then "Hello " is appended
             // unchanged.
             string[] lines = str.Split(new char[] { ' ' });
             string fixedString = string.Empty;
@@ -27,7 +28,7 @@ namespace ArabicSupport
 
             foreach (var line in lines)
             {
-                if (char.IsLower(line.ToLower()[line.Length / 2]))
+                if (line.Length > 0 && char.IsLower(line.ToLower()[line.Length / 2]))
                 {
                     fixedString += Fix(arabicLine) + line + " ";
                     arabicLine = string.Empty;

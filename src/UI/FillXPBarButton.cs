@@ -32,7 +32,6 @@ namespace UI
         {
             MonoSingleton<Core.Audio.AudioManager>.Instance.PlayOneShot(AUDIO_FILL_XP);
             SendPressedAnalytics();
-            MonoSingleton<Core.Audio.AudioManager>.Instance.PlayOneShot(AUDIO_FILL_XP);
             // Only a finished video grants XP; other results leave the button as it is.
             MonoSingleton<AdsManager>.Instance.ShowUserRequestedAd((videoResult) =>
             {

@@ -34,6 +34,11 @@ namespace UnityEngine
             return a > b ? a : b;
         }
 
+        public static float Min(float a, float b)
+        {
+            return a < b ? a : b;
+        }
+
         public static int Max(int a, int b)
         {
             return a > b ? a : b;
