@@ -47,7 +47,7 @@ public class PostcardServer : BaseServer
 
   public void GetPostcardsFailedCallback( Hashtable error )
   {
-
+    m_delegate.GetPostcardsFail( error );
   }
 
   public void CacheCallBack( Evrario.ResponseObjectHandler objHandler )

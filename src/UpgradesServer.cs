@@ -12,6 +12,9 @@ public class UpgradesServer : BaseServer
 	
 	private IDelegate m_delegate;
 	
+	/// <summary>
+	/// A failed request gives null upgrades.
+	/// </summary>
 	public interface IDelegate
 	{
 		void GotUpgrades(EvrarioUpgrade[] upgrades, bool cached);
@@ -61,5 +64,6 @@ public class UpgradesServer : BaseServer
 
 	void HandleRequestFail( System.Collections.Hashtable errorTable )
 	{
+		m_delegate.GotUpgrades( null, false );
 	}
 }

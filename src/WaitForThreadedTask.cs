@@ -6,11 +6,12 @@ using UnityEngine;
 /// </summary>
 internal class WaitForThreadedTask : CustomYieldInstruction
 {
-    private bool isRunning;
+    private volatile bool isRunning;
     public WaitForThreadedTask(System.Action task, System.Threading.ThreadPriority priority = System.Threading.ThreadPriority.Normal)
     {
         this.isRunning = true;
-        Thread thread = new Thread(() => { task.Invoke(); isRunning = false; });
+        // A task that throws is logged, as the engine does for its threads, and the wait ends.
+        Thread thread = new Thread(() => { try { task.Invoke(); } catch (System.Exception e) { Debug.LogException(e); } isRunning = false; });
         thread.Priority = priority;
         // The thread starts in the constructor, so work begins when the instruction is created,
         // before it is yielded.

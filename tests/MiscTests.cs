@@ -33,11 +33,12 @@ public class MiscTests : GameTest
 
         public void GetPostcardsFail(Hashtable error)
         {
+            postcards.Add("failed");
         }
 
         public void GotUpgrades(EvrarioUpgrade[] upgrades, bool cached)
         {
-            this.upgrades.Add(string.Join(",", upgrades.Select(upgrade => upgrade.clientID)) + (cached ? " cached" : " live"));
+            this.upgrades.Add(upgrades == null ? "failed" : string.Join(",", upgrades.Select(upgrade => upgrade.clientID)) + (cached ? " cached" : " live"));
         }
     }
 
@@ -83,6 +84,12 @@ public class MiscTests : GameTest
         RunUntil(() => receiver.upgrades.Count == 3);
         Assert.Equal("postcard_welcome", receiver.postcards[0]);
         Assert.Equal(new[] { "shield,combo live", "shield,combo cached", "shield,combo live" }, receiver.upgrades);
+
+        // Offline each delegate hears of the failure, after the cached upgrades.
+        EngineHost.Reachability = NetworkReachability.NotReachable;
+        new PostcardServer(receiver).GetPostcards();
+        upgradesServer.RequestUpgrades();
+        RunUntil(() => receiver.postcards.Last() == "failed" && receiver.upgrades.Last() == "failed");
     }
 
     [Fact]
@@ -138,6 +145,15 @@ public class MiscTests : GameTest
         fail("file:///nonexistent/postcards.json", "POSTCARD", "Postcard", 1);
         Assert.Equal(new[] { "SHARE", "continue", "Postcard", "error", "error", "error", "error" }, results);
 
+        // Two fetches of one asset or bundle at once both finish; an asset past the time limit is an error.
+        int done = 0;
+        manager.FetchAsset(url, "POSTCARD", 10f, "Postcard", (u, loaded) => done++, null, 5);
+        manager.FetchAsset(url, "POSTCARD", 10f, "Postcard", (u, loaded) => done++, null, 5);
+        manager.FetchAssetBundle(url, 10f, (u, loaded) => done++, null, 6);
+        manager.FetchAssetBundle(url, 10f, (u, loaded) => done++, null, 6);
+        manager.FetchAsset(url, "POSTCARD", 0f, "Postcard", null, u => results.Add("late asset"), 7);
+        RunUntil(() => done == 4 && results.Last() == "late asset");
+
         // Past the time limit the bundle is an error but is kept, so the next fetch has it at once.
         string fileUrl = new Uri(Path.Combine(AppContext.BaseDirectory, "data", "bundles", "postcards.json")).AbsoluteUri;
         AssetBundle bundle = null;
@@ -180,6 +196,18 @@ public class MiscTests : GameTest
         Assert.Equal(ArabicFixer.Fix("بيت ") + "Hello ", ArabicFixer.Fix("بيت Hello", false));
         // A double space keeps its empty word in the Arabic run.
         Assert.Equal(ArabicFixer.Fix("بيت  ") + "Hello ", ArabicFixer.Fix("بيت  Hello", false));
+    }
+
+    [Fact]
+    public void AThreadedTaskIsWaitedForUntilItEndsEvenWhenItThrows()
+    {
+        int result = 0;
+        WaitForThreadedTask task = new WaitForThreadedTask(() => result = 42);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => !task.keepWaiting, 5000));
+        Assert.Equal(42, result);
+
+        WaitForThreadedTask failing = new WaitForThreadedTask(() => throw new InvalidOperationException("task failed"));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => !failing.keepWaiting, 5000));
     }
 
     [Fact]

@@ -164,5 +164,13 @@ public class ShopTests : GameTest
         RunUntil(() => !PlayerPrefs.HasKey("transhist_transaction_3"));
         Assert.Equal(3, PlayerPrefs.GetInt("last_transhist_transaction_id"));
         Assert.Equal(522, Coins());
+
+        // An entry sent by a forced send takes no more: the next gain starts a new one.
+        history.DoBankTransaction("coins", 10, "level");
+        history.RequestSendToServer(true);
+        RunUntil(() => PlayerPrefs.GetInt("last_transhist_transaction_id") == 4);
+        history.DoBankTransaction("coins", 5, "mission");
+        Assert.Equal(537, Coins());
+        Assert.Equal("mission", JsonUtility.FromJson<MutationHistoryManager.Mutation>(PlayerPrefs.GetString("transhist_transaction_5")).description);
     }
 }

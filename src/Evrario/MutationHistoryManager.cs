@@ -193,7 +193,7 @@ namespace Evrario
             if (amount == 0)
                 return false;
 
-            return AddMutation(MutationHistoryManager.ObjectType.BANK, MutationHistoryManager.TYPE_TRANSACTION, currencyId, amount);
+            return AddMutation(MutationHistoryManager.ObjectType.BANK, MutationHistoryManager.TYPE_TRANSACTION, currencyId, amount, description);
         }
 
         public bool DoInventoryTransaction(string inventoryCode, int amount)
@@ -451,8 +451,10 @@ namespace Evrario
             if (m_canSendToServer || forceSend)
             {
                 // The flag is cleared before sending, and a failed send does not set it again; a
-                // later mutation or force send is needed.
+                // later mutation or force send is needed. As when a send is allowed, merging stops,
+                // so nothing is added to an entry that is already sent.
                 m_canSendToServer = false;
+                m_lastMutationIsValid = false;
                 // True only when indices were assigned after the last confirmed one; the list can
                 // still end up empty if those entries were already removed.
                 if (m_currentMutationIndex > m_lastMutationIndexSent + 1)

@@ -33,9 +33,8 @@ namespace Core.AssetDownload
                 successCallback(url, asset);
                 return;
             }
-            // Hashtable.Add throws for an existing key, so if a second fetch of the same key
-            // starts before the first one finishes, the later completion throws when it adds the
-            // bundle.
+            // A second fetch of the same key that starts before the first one finishes downloads
+            // again, and its bundle replaces the stored one.
             StartCoroutine(DownloadAndCacheAsset(url, assetType, timeLimit, assetName, successCallback, errorCallback, version));
         }
 
@@ -66,9 +65,9 @@ namespace Core.AssetDownload
                     AssetBundle bundle = www.assetBundle;
                     // The bundle is stored even when the time limit is then exceeded, so a later
                     // fetch returns it at once from memory.
-                    m_bundleLookup.Add(URLWithVersionNumber(bundleURL, version), bundle);
+                    m_bundleLookup[URLWithVersionNumber(bundleURL, version)] = bundle;
 
-                    // When dt reaches timeLimit, neither callback is called for this request.
+                    // When dt reaches timeLimit, the request reports an error.
                     if (dt < timeLimit)
                     {
                         UnityEngine.Object asset = AssetFromAssetBundle(bundle, assetName);
@@ -85,7 +84,7 @@ namespace Core.AssetDownload
                         if (objAsset != null)
                         {
                             DownloadedAsset downloaded = objAsset.GetComponent<DownloadedAsset>();
-                            if (!downloaded.IsAssetType(assetType))
+                            if (downloaded == null || !downloaded.IsAssetType(assetType))
                             {
                                 errorCallback(bundleURL);
                                 yield break;
@@ -93,6 +92,10 @@ namespace Core.AssetDownload
                         }
 
                         successCallback(bundleURL, asset);
+                    }
+                    else
+                    {
+                        errorCallback(bundleURL);
                     }
                 }
             }
@@ -145,7 +148,7 @@ namespace Core.AssetDownload
                 else
                 {
                     AssetBundle bundle = www.assetBundle;
-                    m_bundleLookup.Add(URLWithVersionNumber(bundleURL, version), bundle);
+                    m_bundleLookup[URLWithVersionNumber(bundleURL, version)] = bundle;
                     // Exceeding the limit reports an error, but the bundle stays stored, so a
                     // retry succeeds from memory.
                     if (dt < timeLimit)
