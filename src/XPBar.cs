@@ -188,6 +188,7 @@ public class XPBar : Screen
 		if (targetTimeInSeconds > m_maxTime)
 		{
 			m_numPerFrame *= targetTimeInSeconds / m_maxTime;
+			targetTimeInSeconds = m_maxTime;
 		}
 
 		m_floatTempBarValue = m_barValue;
