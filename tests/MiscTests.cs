@@ -145,17 +145,16 @@ public class MiscTests : GameTest
         fail("file:///nonexistent/postcards.json", "POSTCARD", "Postcard", 1);
         Assert.Equal(new[] { "SHARE", "continue", "Postcard", "error", "error", "error", "error" }, results);
 
-        // Two fetches of one asset or bundle at once both finish; an asset past the time limit is an error.
-        int done = 0;
-        manager.FetchAsset(url, "POSTCARD", 10f, "Postcard", (u, loaded) => done++, null, 5);
-        manager.FetchAsset(url, "POSTCARD", 10f, "Postcard", (u, loaded) => done++, null, 5);
-        manager.FetchAssetBundle(url, 10f, (u, loaded) => done++, null, 6);
-        manager.FetchAssetBundle(url, 10f, (u, loaded) => done++, null, 6);
-        manager.FetchAsset(url, "POSTCARD", 0f, "Postcard", null, u => results.Add("late asset"), 7);
-        RunUntil(() => done == 4 && results.Last() == "late asset");
-
-        // Past the time limit the bundle is an error but is kept, so the next fetch has it at once.
+        // Two fetches of one asset or bundle at once both finish; past the time limit an asset is an error, and a
+        // bundle is an error but is kept, so the next fetch has it at once.
         string fileUrl = new Uri(Path.Combine(AppContext.BaseDirectory, "data", "bundles", "postcards.json")).AbsoluteUri;
+        int done = 0;
+        manager.FetchAsset(fileUrl, "POSTCARD", 10f, "Postcard", (u, loaded) => done++, null, 5);
+        manager.FetchAsset(fileUrl, "POSTCARD", 10f, "Postcard", (u, loaded) => done++, null, 5);
+        manager.FetchAssetBundle(fileUrl, 10f, (u, loaded) => done++, null, 6);
+        manager.FetchAssetBundle(fileUrl, 10f, (u, loaded) => done++, null, 6);
+        manager.FetchAsset(fileUrl, "POSTCARD", 0f, "Postcard", null, u => results.Add("late asset"), 7);
+        RunUntil(() => done == 4 && results.Last() == "late asset");
         AssetBundle bundle = null;
         manager.FetchAssetBundle(fileUrl, 0f, (u, loaded) => bundle = loaded, u => results.Add("late"));
         RunUntil(() => results.Last() == "late");
