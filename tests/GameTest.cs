@@ -33,6 +33,8 @@ public abstract class GameTest : IDisposable
     protected void Boot(string url = null)
     {
         EngineHost.Reset();
+        // A new process starts with no quest on a mission card.
+        typeof(Evrario.QuestSystemEvrario).GetField("s_currentQuest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Resources.Load<Evrario.ServerSettings>("Settings/Server").url = url ?? m_backend.Url;
         EngineHost.LoadScene("Main");
         EngineHost.Frame();
