@@ -107,7 +107,7 @@ namespace UnityEngine
         {
         }
 
-        private void Fetch(string url)
+        private async Task Fetch(string url)
         {
             try
             {
@@ -118,10 +118,10 @@ namespace UnityEngine
                 }
                 else
                 {
-                    HttpResponseMessage response = s_client.GetAsync(uri).Result;
+                    HttpResponseMessage response = await s_client.GetAsync(uri);
                     if (response.IsSuccessStatusCode)
                     {
-                        m_bytes = response.Content.ReadAsByteArrayAsync().Result;
+                        m_bytes = await response.Content.ReadAsByteArrayAsync();
                     }
                     else
                     {
